@@ -1,0 +1,11 @@
+/*
+ * Names the data files Chats, Items and Consume.
+ */
+using UnityEngine;
+
+public enum DataFile
+{
+    Chats,
+    Items,
+    Consume
+}

@@ -1,0 +1,138 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Window_Setting : WindowBase
+{
+    public Image m_Shake;
+
+    public Slider[] m_Sliders;
+
+    public Sprite[] m_ShakeSprites;
+
+    public GameObject[] m_GameShow;
+
+    private bool m_SliderValueChanged;
+
+    public override void OnOpen()
+    {
+        base.OnOpen();
+        this.m_Sliders[0].value = SoundManager.Instance.m_ASBGM.volume;
+        this.m_Sliders[1].value = SoundManager.Instance.m_ASEffect.volume;
+        if (GameManager.m_IsShake)
+        {
+            this.m_Shake.sprite = this.m_ShakeSprites[0];
+        }
+        else
+        {
+            this.m_Shake.sprite = this.m_ShakeSprites[1];
+        }
+        if (WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start).gameObject.activeInHierarchy)
+        {
+            for (int i = 0; i < this.m_GameShow.Length; i++)
+            {
+                this.m_GameShow[i].gameObject.SetActive(false);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < this.m_GameShow.Length; i++)
+            {
+                this.m_GameShow[i].gameObject.SetActive(true);
+            }
+        }
+    }
+
+    public override void Btn_CloseWindow()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        this.OnClose();
+        AdManager.Instance.ShowInter();
+    }
+
+    public void Btn_Home()
+    {
+        UIRoot.Instance.ShowTransition(delegate
+        {
+            LevelManager.Instance.CloseLevel(LevelManager.Instance.m_LevelNow, false);
+            WindowManager.Instance.CloseWindow(WindowName.Window_Bag);
+            WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
+        }, true, null);
+        this.OnClose();
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+    }
+
+    public void Btn_Store()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store);
+        this.OnClose();
+    }
+
+    public void Btn_Delete()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowDeleteArtchive(-1);
+        this.OnClose();
+    }
+
+    public void Btn_Language()
+    {
+        LanguageManager.Instance.ChangeLanguage();
+        this.RefreshLanguage();
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+    }
+
+    public void Btn_Shake()
+    {
+        if (GameManager.m_IsShake)
+        {
+            this.m_Shake.sprite = this.m_ShakeSprites[1];
+            GameManager.m_IsShake = false;
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake, "1");
+        }
+        else
+        {
+            this.m_Shake.sprite = this.m_ShakeSprites[0];
+            GameManager.m_IsShake = true;
+            GameDataManager.RemoveSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake);
+        }
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        MyUtility.Shake(2);
+    }
+
+    public void Btn_Share()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        this.OnClose();
+        MyUtility.Share("Mr.Unchain - EscapeTheDeepSea", AppConst.LikeUrl);
+    }
+
+    private void Update()
+    {
+        if (this.m_SliderValueChanged && Input.GetMouseButtonUp(0))
+        {
+            float num = (float)Math.Round((double)this.m_Sliders[0].value, 1);
+            this.m_Sliders[0].DOValue(num, 0.15f, false);
+            SoundManager.Instance.m_ASBGM.volume = num;
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, num.ToString());
+            num = (float)Math.Round((double)this.m_Sliders[1].value, 1);
+            this.m_Sliders[1].DOValue(num, 0.15f, false);
+            SoundManager.Instance.m_ASEffect.volume = num;
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, num.ToString());
+            this.m_SliderValueChanged = false;
+            SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        }
+    }
+
+    public void Slider_Sound()
+    {
+        this.m_SliderValueChanged = true;
+    }
+
+    public void Slider_Effect()
+    {
+        this.m_SliderValueChanged = true;
+    }
+}

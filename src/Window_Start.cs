@@ -1,0 +1,207 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Window_Start : WindowBase
+{
+    public Image m_LevelBG;
+
+    public Text m_StartText;
+
+    public Sprite[] m_LevelSprites;
+
+    public RectTransform m_MainTrans;
+
+    public RectTransform m_FishTrans;
+
+    public RectTransform m_LevelPanelScaleTrans;
+
+    public GameObject m_LevelPanel;
+
+    public GameObject[] m_AndroidGos;
+
+    private Tweener m_FishTweener;
+
+    private Tweener m_LevelPanelTweener;
+
+    private int m_LevelIndex;
+
+    private bool m_RemindNet;
+
+    public override void Init(WindowName windowName)
+    {
+        base.Init(windowName);
+        this.m_AndroidGos[0].SetActive(false);
+        this.m_AndroidGos[1].SetActive(false);
+        this.m_StartText.DOFade(0f, 2f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear).SetAutoKill(false).Pause();
+        this.m_LevelPanelTweener = this.m_LevelPanelScaleTrans.DOScale(Vector3.one, 0.15f).SetEase(Ease.OutBack).SetAutoKill(false).Pause();
+        SoundManager.Instance.PlayBGM(SoundName.bgm_game, 1f);
+    }
+
+    private void Update()
+    {
+        this.RandomFish();
+    }
+
+    private void RandomFish()
+    {
+        if (this.m_FishTweener != null && this.m_FishTweener.IsPlaying())
+        {
+            return;
+        }
+        if (Random.Range(0, 1000) > 5)
+        {
+            return;
+        }
+        float[] array = new float[]
+        {
+            (float)Random.Range(0, 850),
+            (float)Random.Range(0, 850)
+        };
+        int num = Random.Range(0, 2);
+        if (num == 0)
+        {
+            this.m_FishTrans.localScale = Vector3.one;
+            this.m_FishTrans.anchoredPosition = new Vector2(950f, array[0]);
+            this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(-950f, array[1]), 3f, false);
+        }
+        else
+        {
+            this.m_FishTrans.localScale = new Vector3(-1f, -1f, 1f);
+            this.m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
+            this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
+        }
+    }
+
+    public override void OnOpen()
+    {
+        base.OnOpen();
+        this.m_StartText.DORestart(true);
+        this.m_LevelIndex = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, string.Empty).ToInt();
+        this.m_LevelBG.sprite = this.m_LevelSprites[this.m_LevelIndex];
+    }
+
+    public override void OnClose()
+    {
+        base.OnClose();
+        this.m_StartText.DOPause();
+    }
+
+    private void OpenLevel(int levelIndex)
+    {
+        UIRoot.Instance.ShowTransition(delegate
+        {
+            this.m_LevelPanel.SetActive(false);
+            this.OnClose();
+            WindowManager.Instance.OpenWindow<Window_Bag>(WindowName.Window_Bag);
+            LevelManager.Instance.OpenLevel((LevelName)levelIndex, true);
+        }, true, delegate
+        {
+            LevelManager.Instance.m_LevelNow.OpenedCallBack();
+        });
+    }
+
+    public void Btn_Start()
+    {
+        if (Application.internetReachability == NetworkReachability.NotReachable && !this.m_RemindNet)
+        {
+            SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+            WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowRemindNet();
+            this.m_RemindNet = true;
+            return;
+        }
+        if (GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelMax, string.Empty).ToInt() >= 10)
+        {
+            SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+            this.m_LevelPanelTweener.Restart(true, -1f);
+            this.m_LevelPanel.SetActive(true);
+            return;
+        }
+        UIRoot.Instance.m_TransitionBG.raycastTarget = true;
+        SoundManager.Instance.PlayEffect(SoundName.effect_start, 1f);
+        this.m_StartText.DORewind(true);
+        int levelNow = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "0").ToInt();
+        this.m_StartText.DOFade(0f, 0.25f).SetLoops(4, LoopType.Yoyo).OnComplete(delegate
+        {
+            this.OpenLevel(levelNow);
+        });
+    }
+
+    public void Btn_LevelClick()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, this.m_LevelIndex.ToString());
+        this.OpenLevel(this.m_LevelIndex);
+    }
+
+    public void Btn_CloseLevelPanel()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        this.m_LevelPanel.SetActive(false);
+    }
+
+    public void Btn_NextPrev(int value)
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        this.m_LevelIndex = (this.m_LevelIndex + value + 10) % 10;
+        this.m_LevelBG.sprite = this.m_LevelSprites[this.m_LevelIndex];
+    }
+
+    public void Btn_Delete()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowDeleteArtchive(this.m_LevelIndex);
+    }
+
+    public void Btn_Like()
+    {
+        AdManager.Instance.m_ReadyPause = false;
+        CoroutineManager.Instance.DelayTime(10f, delegate
+        {
+            AdManager.Instance.m_ReadyPause = true;
+        }, AppConst.KeyCoADPause);
+        Application.OpenURL(AppConst.LikeUrl);
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+    }
+
+    public void Btn_Store()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store);
+    }
+
+    public void Btn_Setting()
+    {
+        WindowManager.Instance.OpenWindow<Window_Setting>(WindowName.Window_Setting);
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+    }
+
+    public void Btn_MoreGame()
+    {
+        AdManager.Instance.m_ReadyPause = false;
+        CoroutineManager.Instance.DelayTime(10f, delegate
+        {
+            AdManager.Instance.m_ReadyPause = true;
+        }, AppConst.KeyCoADPause);
+        Application.OpenURL(AppConst.MoreGameUrl);
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+    }
+
+    public void Btn_UnLockAll()
+    {
+    }
+
+    public void Btn_Clear()
+    {
+    }
+
+    public void Btn_OpenConsolo()
+    {
+        LogToScreen logToScreen = GameManager.Instance.gameObject.GetComponent<LogToScreen>();
+        if (logToScreen == null)
+        {
+            logToScreen = GameManager.Instance.gameObject.AddComponent<LogToScreen>();
+        }
+        logToScreen.m_DrawWindow = true;
+    }
+}
