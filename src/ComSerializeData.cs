@@ -27,7 +27,9 @@ public enum ItemType
     /// <summary>組合類型</summary>
     Combi,
     /// <summary>分割類型</summary>
-    Split
+    Split,
+    /// <summary>拖曳類型</summary>
+    Key
 }
 
 public enum AssetBundleNames

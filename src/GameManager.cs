@@ -35,13 +35,21 @@ public class GameManager : MonoBehaviour
         AdManager.Instance.Init();
 
         WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
+        InitFirstRun();
+        m_IsShake = !GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake, string.Empty).ToBool();
+    }
+
+    /// <summary>
+    /// First run (or after the saves were cleared): the time-limited offer ends a day later and one coin is given.
+    /// </summary>
+    public void InitFirstRun()
+    {
         if (!GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyTimePurchaseFinish, string.Empty).ToBool())
         {
             long systemTime = (long)(System.DateTime.UtcNow.AddDays(1) - new System.DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds;
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyTimePurchaseFinish, systemTime.ToString());
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyCoin, "1");
         }
-        m_IsShake = !GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake, string.Empty).ToBool();
     }
 
     IEnumerator WaitForLoadAllAssetBundles()

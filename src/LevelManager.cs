@@ -108,7 +108,7 @@ public class LevelManager : MonoBehaviour
         return levelBase;
     }
 
-    public void CloseLevel(LevelBase level, bool destroy) {
+    public void CloseLevel(LevelBase level, bool destroy = true) {
         if (destroy)
         {
             for (int i = 0; i < level.m_Pops.Length; i++) {

@@ -189,10 +189,30 @@ public class Window_Start : WindowBase
 
     public void Btn_UnLockAll()
     {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelMax, "10");
     }
 
     public void Btn_Clear()
     {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
+        string[] levelNames = System.Enum.GetNames(typeof(LevelName));
+        for (int i = 0; i < levelNames.Length; i++)
+        {
+            FileManager.DeleteFile(levelNames[i]);
+            FileManager.DeleteFile(levelNames[i] + "Bag");
+            GameDataManager.m_SerializeDataes.Remove(levelNames[i]);
+            GameDataManager.m_SerializeDataes.Remove(levelNames[i] + "Bag");
+        }
+        FileManager.DeleteFile(AppConst.GameGlobalFile);
+        GameDataManager.m_SerializeDataes[AppConst.GameGlobalFile].Clear();
+        Window_Bag bagWindow = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        if (bagWindow != null)
+        {
+            bagWindow.m_levelNow = -1;
+        }
+        GameManager.Instance.InitFirstRun();
+        this.OnOpen();
     }
 
     public void Btn_OpenConsolo()

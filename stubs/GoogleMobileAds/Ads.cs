@@ -1,0 +1,116 @@
+/*
+ * Stands in for the AdMob ad formats: BannerView, InterstitialAd and RewardBasedVideoAd.
+ * Every load succeeds and raises OnAdLoaded on a later frame; Show raises the opening (or
+ * started), reward and closed events on a later frame, after which the ad must be loaded again.
+ */
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class BannerView
+    {
+        bool m_Destroyed;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public void LoadAd(AdRequest request)
+        {
+            AdMobFrames.Later(() =>
+            {
+                if (!m_Destroyed && OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            });
+        }
+
+        // Nothing is drawn, so showing and hiding change nothing.
+        public void Show() { }
+
+        public void Hide() { }
+
+        public void Destroy() { m_Destroyed = true; }
+    }
+
+    public class InterstitialAd
+    {
+        bool m_Loaded;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request)
+        {
+            AdMobFrames.Later(() =>
+            {
+                m_Loaded = true;
+                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            });
+        }
+
+        public bool IsLoaded() { return m_Loaded; }
+
+        public void Show()
+        {
+            if (!m_Loaded) return;
+            m_Loaded = false;
+            AdMobFrames.Later(() =>
+            {
+                if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
+                if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            });
+        }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        static RewardBasedVideoAd s_Instance;
+        bool m_Loaded;
+
+        private RewardBasedVideoAd() { }
+
+        public static RewardBasedVideoAd Instance
+        {
+            get
+            {
+                if (s_Instance == null) s_Instance = new RewardBasedVideoAd();
+                return s_Instance;
+            }
+        }
+
+        internal static void ResetInstance() { s_Instance = null; }
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            AdMobFrames.Later(() =>
+            {
+                m_Loaded = true;
+                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            });
+        }
+
+        public bool IsLoaded() { return m_Loaded; }
+
+        public void Show()
+        {
+            if (!m_Loaded) return;
+            m_Loaded = false;
+            AdMobFrames.Later(() =>
+            {
+                if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coin", Amount = 1 });
+                if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            });
+        }
+    }
+}
