@@ -150,12 +150,16 @@ public class Start
             if (graphic is Text text && text.text.Length > 0) sb.AppendLine("text " + ShortPath(g.transform) + ": " + text.text.Replace("\n", " "));
             if (graphic is Image image && image.sprite != null) sb.AppendLine("image " + ShortPath(g.transform) + ": " + image.sprite.name + Where(g.transform));
         }
+        // What a finger at an object's centre would reach: the object itself, answering a touch.
         foreach (GameObject g in objects)
         {
             Graphic graphic = g.GetComponent<Graphic>();
-            if (graphic != null && graphic.enabled && graphic.raycastTarget && Shown(g.transform)
-                && (ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null || ExecuteEvents.GetEventHandler<IPointerDownHandler>(g) != null
-                    || ExecuteEvents.GetEventHandler<IDragHandler>(g) != null || ExecuteEvents.GetEventHandler<IPointerEnterHandler>(g) != null))
+            if (graphic == null || !graphic.enabled || !graphic.raycastTarget || !Shown(g.transform)) continue;
+            var hits = new System.Collections.Generic.List<RaycastResult>();
+            EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = g.transform.position }, hits);
+            if (hits.Count > 0 && hits[0].gameObject == g && (ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null
+                || ExecuteEvents.GetEventHandler<IPointerDownHandler>(g) != null || ExecuteEvents.GetEventHandler<IDragHandler>(g) != null
+                || ExecuteEvents.GetEventHandler<IPointerEnterHandler>(g) != null))
                 sb.AppendLine("touch " + ShortPath(g.transform) + Where(g.transform));
         }
         if (Host.GuiLabels.Count > 0) sb.AppendLine("gui: " + string.Join(" | ", Host.GuiLabels.Select(l => l.Replace("\n", " "))));

@@ -50,10 +50,25 @@ namespace UnityEngine
             }
             if (e.TryGetProperty("components", out v))
                 foreach (JsonElement c in v.EnumerateArray())
-                    pending.Add((go.Attach((Component)Activator.CreateInstance(Resolve(c.GetProperty("type").GetString()), true)), c));
+                    pending.Add((Defaults(go.Attach((Component)Activator.CreateInstance(Resolve(c.GetProperty("type").GetString()), true))), c));
             if (e.TryGetProperty("children", out v))
                 foreach (JsonElement c in v.EnumerateArray()) Build(c, t, pending);
             return go;
+        }
+
+        // Unity's serialized defaults: empty arrays, lists and strings, and objects of the
+        // [Serializable] classes, rather than null.
+        static T Defaults<T>(T o)
+        {
+            foreach (FieldInfo f in Fields.Serialized(o.GetType()))
+            {
+                if (f.GetValue(o) != null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                Type e = Fields.ElementType(f.FieldType);
+                if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(e, 0));
+                else if (f.FieldType == typeof(string)) f.SetValue(o, "");
+                else f.SetValue(o, e != null ? Activator.CreateInstance(f.FieldType) : Defaults(Fields.Create(f.FieldType)));
+            }
+            return o;
         }
 
         static void Assign(object target, string name, JsonElement v, GameObject root, string file)
@@ -114,7 +129,7 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                object o = existing ?? Fields.Create(t);
+                object o = existing ?? Defaults(Fields.Create(t));
                 foreach (JsonProperty p in v.EnumerateObject()) Assign(o, p.Name, p.Value, root, t.Name);
                 return o;
             }

@@ -64,7 +64,7 @@ namespace UnityEngine
                 GameObject clone = CloneTree(c.gameObject);
                 return clone.m_Components[c.gameObject.m_Components.IndexOf(c)];
             }
-            throw new ArgumentException("Instantiate: unsupported object " + original);
+            throw new ArgumentException("The Object you want to instantiate is null.");
         }
 
         static GameObject CloneTree(GameObject original)

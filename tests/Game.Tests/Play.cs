@@ -1,0 +1,49 @@
+/*
+ * Runs the game as the start does, in a fresh scene over a save folder, and plays command
+ * scripts: the start's commands, plus "expect TEXT", which checks that the next look shows TEXT,
+ * and "expect! TEXT", that it does not.
+ */
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play
+{
+    public readonly StringWriter Out = new StringWriter();
+    public readonly string Save;
+    public readonly Start Start;
+
+    public Play(string save = null)
+    {
+        Host.Reset();
+        UnityEngine.Random.InitState(1);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        GameDataManager.m_Dataes.Clear();
+        GameDataManager.m_SerializeDataes.Clear();
+        Save = save ?? Directory.CreateTempSubdirectory("game-test").FullName;
+        Start = new Start(Save, Out);
+    }
+
+    /// <summary>Plays the lines of a script, or a file of Scripts/ when given its name.</summary>
+    public Play Run(string script)
+    {
+        if (!script.Contains("\n") && File.Exists(Path.Combine(AppContext.BaseDirectory, "Scripts", script)))
+            script = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scripts", script));
+        foreach (string raw in script.Split('\n'))
+        {
+            string line = raw.Trim();
+            if (line.StartsWith("expect! ")) Assert.DoesNotContain(line.Substring(8), Start.Look());
+            else if (line.StartsWith("expect ")) Assert.Contains(line.Substring(7), Start.Look());
+            else Start.Execute(line);
+            Assert.DoesNotContain("exception:", Out.ToString());
+        }
+        return this;
+    }
+
+    public string Look() => Start.Look();
+    public string Global(string key) => GameDataManager.GetSerializeData(AppConst.GameGlobalFile, key);
+    public static string Level(string name, string key) => GameDataManager.GetSerializeData(name, key);
+}
