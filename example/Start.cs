@@ -63,7 +63,7 @@ public class Start
             case "tilt": Host.Tilt(new Vector3(F(1), F(2), 0)); Run(FrameTime); break;
             case "tap" when w.Length > 1 && w[1].StartsWith("gui:"):
                 Host.TapGui(line.Substring(line.IndexOf("gui:") + 4).Trim());
-                Run(FrameTime);
+                Run(2 * FrameTime);
                 break;
             case "tap":
             case "down":
@@ -88,8 +88,9 @@ public class Start
                 Run(FrameTime);
                 if (w[0] == "tap" || w[0] == "slide")
                 {
+                    // Released, and a moment to see what the tap did (opening animations take 0.15 s).
                     Host.Pointer(at, false);
-                    Run(FrameTime);
+                    Run(6 * FrameTime);
                 }
                 break;
             default: m_Out.WriteLine("unknown command " + w[0]); break;

@@ -91,7 +91,11 @@ public class Window_CW : WindowBase
                 WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowGetCoin(coinNow);
                 coinNow += GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyCoin, string.Empty).ToInt();
                 GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyCoin, coinNow.ToString());
-                WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store).RefreshCoin();
+                var storeWindow = WindowManager.Instance.GetWindow<Window_Store>(WindowName.Window_Store);
+                if (storeWindow != null)
+                {
+                    storeWindow.RefreshCoin();
+                }
                 var bagWindow = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
                 if (bagWindow != null)
                 {
@@ -111,7 +115,7 @@ public class Window_CW : WindowBase
             {
                 WindowManager.Instance.CloseWindow(WindowName.Window_Finish);
                 WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
-            });
+            }, true);
         };
 
         m_YesCallback = () =>
@@ -171,7 +175,7 @@ public class Window_CW : WindowBase
                         LevelManager.Instance.CloseLevel(LevelManager.Instance.m_LevelNow, true);
                         WindowManager.Instance.CloseWindow(WindowName.Window_Bag);
                         WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
-                    });
+                    }, true);
                 }
                 else
                 {

@@ -4,6 +4,7 @@
  * started), reward and closed events on a later frame, after which the ad must be loaded again.
  */
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -18,7 +19,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            AdMobFrames.Later(() =>
+            Host.Later(() =>
             {
                 if (!m_Destroyed && OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
             });
@@ -45,7 +46,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            AdMobFrames.Later(() =>
+            Host.Later(() =>
             {
                 m_Loaded = true;
                 if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
@@ -58,7 +59,7 @@ namespace GoogleMobileAds.Api
         {
             if (!m_Loaded) return;
             m_Loaded = false;
-            AdMobFrames.Later(() =>
+            Host.Later(() =>
             {
                 if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
@@ -73,6 +74,8 @@ namespace GoogleMobileAds.Api
 
         private RewardBasedVideoAd() { }
 
+        static RewardBasedVideoAd() { Host.SceneCleared += () => s_Instance = null; }
+
         public static RewardBasedVideoAd Instance
         {
             get
@@ -82,8 +85,6 @@ namespace GoogleMobileAds.Api
             }
         }
 
-        internal static void ResetInstance() { s_Instance = null; }
-
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdStarted;
@@ -92,7 +93,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            AdMobFrames.Later(() =>
+            Host.Later(() =>
             {
                 m_Loaded = true;
                 if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
@@ -105,7 +106,7 @@ namespace GoogleMobileAds.Api
         {
             if (!m_Loaded) return;
             m_Loaded = false;
-            AdMobFrames.Later(() =>
+            Host.Later(() =>
             {
                 if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
                 if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coin", Amount = 1 });

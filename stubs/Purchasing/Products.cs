@@ -13,9 +13,9 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult { Complete, Pending }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, UserCancelled, Unknown }
+    public enum PurchaseFailureReason { PurchasingUnavailable, UserCancelled, Unknown }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
 
     public class ProductDefinition
     {

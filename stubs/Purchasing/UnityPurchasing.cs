@@ -5,7 +5,6 @@
  * user (OnPurchaseFailed, UserCancelled); a restore answers false. Nothing here can pay.
  */
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
@@ -14,75 +13,14 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             Product[] products = builder.m_Products.ToArray();
-            Store.Later(() =>
-            {
-                if (products.Length == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                else listener.OnInitialized(new StoreController(listener, products), new ExtensionProvider());
-            });
-        }
-    }
-
-    // Pending purchases and later-frame callbacks; all dropped when the scene is cleared.
-    internal static class Store
-    {
-        internal const float SheetSeconds = 30f;
-
-        class Pending
-        {
-            public IStoreListener listener;
-            public Product product;
-            public float endTime;
-        }
-
-        static readonly List<Pending> s_Pending = new List<Pending>();
-        static int s_Epoch;
-
-        internal static void Later(Action action)
-        {
-            Watch();
-            int epoch = s_Epoch;
-            Host.Later(() => { if (epoch == s_Epoch) action(); });
-        }
-
-        internal static bool Busy { get { return s_Pending.Count > 0; } }
-
-        internal static void OpenSheet(IStoreListener listener, Product product)
-        {
-            Watch();
-            s_Pending.Add(new Pending { listener = listener, product = product, endTime = Time.realtimeSinceStartup + SheetSeconds });
-            Host.FrameUpdate -= Step;
-            Host.FrameUpdate += Step;
-        }
-
-        static void Step()
-        {
-            for (int i = 0; i < s_Pending.Count; i++)
-            {
-                Pending p = s_Pending[i];
-                if (Time.realtimeSinceStartup < p.endTime) continue;
-                s_Pending.RemoveAt(i);
-                if (s_Pending.Count == 0) Host.FrameUpdate -= Step;
-                p.listener.OnPurchaseFailed(p.product, PurchaseFailureReason.UserCancelled);
-                return;
-            }
-        }
-
-        static void Watch()
-        {
-            Host.SceneCleared -= Clear;
-            Host.SceneCleared += Clear;
-        }
-
-        static void Clear()
-        {
-            s_Epoch++;
-            s_Pending.Clear();
-            Host.FrameUpdate -= Step;
+            Host.Later(() => listener.OnInitialized(new StoreController(listener, products), new ExtensionProvider()));
         }
     }
 
     internal class StoreController : IStoreController
     {
+        // How long the payment sheet stays open before the user cancels it.
+        const float k_SheetSeconds = 30f;
         readonly IStoreListener m_Listener;
 
         internal StoreController(IStoreListener listener, Product[] products)
@@ -96,12 +34,14 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(string productId)
         {
             Product product = Array.Find(products.all, p => p.definition.id == productId);
-            if (product == null)
-                Store.Later(() => m_Listener.OnPurchaseFailed(new Product(productId), PurchaseFailureReason.ProductUnavailable));
-            else if (Store.Busy)
-                Store.Later(() => m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending));
-            else
-                Store.OpenSheet(m_Listener, product);
+            float end = Time.realtimeSinceStartup + k_SheetSeconds;
+            Action wait = null;
+            wait = () =>
+            {
+                if (Time.realtimeSinceStartup < end) Host.Later(wait);
+                else m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
+            };
+            Host.Later(wait);
         }
     }
 
@@ -114,7 +54,7 @@ namespace UnityEngine.Purchasing
 
         public void RestoreTransactions(Action<bool> callback)
         {
-            Store.Later(() => { if (callback != null) callback(false); });
+            Host.Later(() => callback(false));
         }
     }
 }

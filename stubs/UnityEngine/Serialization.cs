@@ -24,7 +24,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly
-                        && !f.IsNotSerialized && IsSerializable(f.FieldType))
+                        && !f.IsDefined(typeof(NonSerializedAttribute), false) && IsSerializable(f.FieldType))
                         list.Add(f);
             return s_Cache[type] = list.ToArray();
         }
