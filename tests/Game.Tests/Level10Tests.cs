@@ -1,0 +1,42 @@
+using Xunit;
+
+public class Level10Tests
+{
+    const string Reopen = "tap Window_Start/Root/BtnStart\ntap BtnPlay\nwait 3";
+
+    [Fact]
+    public void Level10_PlaysToTheFinishWindow()
+    {
+        Play play = new Play().Run("Level10.txt").Run("Level10End.txt");
+        Assert.Contains("windows: Window_Finish", play.Look());
+        Assert.Equal("1", Play.Level("Level10", "Chat21"));
+    }
+
+    [Fact]
+    public void Level10_ReloadKeepsGateSerialAndDoorLock()
+    {
+        Play play = new Play().Run("Level10.txt");
+        play = new Play(play.Save).Run(Reopen + @"
+            expect image Level10/Car: L10Car at 705,946
+            expect! image Level10/Gate/Gear0
+            expect text Level10/Gate/Consoles/Clue1: 2 - 4
+            expect touch Level10/Gate/Consoles/Console2
+            expect touch Level10/Keypad
+            expect! touch Level10/Exit/Lift
+            tap Keypad
+            tap Pop10DoorLock/B1
+            tap Pop10DoorLock/B3
+            tap Pop10DoorLock/B0
+            tap Pop10DoorLock/B2
+            wait 1.5");
+        play = new Play(play.Save).Run(Reopen + @"
+            expect image Level10/Exit/Door: L10Door at 176,660
+            expect! touch Level10/Keypad
+            expect touch Level10/Exit/Lift
+            tap Lift
+            wait 1");
+        play = new Play(play.Save).Run(Reopen + @"
+            expect touch Level10/Exit/Lift");
+        Assert.Equal("18", Play.Level("Level10", "StepNow"));
+    }
+}

@@ -1,0 +1,58 @@
+using System.Linq;
+using Xunit;
+
+public class Level5Tests
+{
+    const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
+
+    // The bag item showing the given sprite, as a path for tap.
+    static string Item(string name)
+    {
+        var items = Start.Find("Window_Bag/Root/Scroll/Content").GetComponentsInChildren<BagItem>().ToList();
+        int i = items.FindIndex(b => b.m_Icon.sprite.name == name);
+        return items.Count > 1 ? $"BagItem[{i}]" : "BagItem";
+    }
+
+    static Play Use(Play p, string item, string at) => p.Run($"tap {Item(item)}\ntap {at}\nwait 1");
+
+    // Fills the empty cups at the bottles, opens the tank and pours cup order[i] into slot i.
+    static void Pour(Play p, params int[] order)
+    {
+        for (int i = 0; i < 4; i++) Use(p, "L5Cup", "Level5/Bottle" + i);
+        p.Run("tap Level5/Tank\nwait 1");
+        for (int i = 0; i < 4; i++) Use(p, "L5Cup" + order[i], "Pop5FishTank/Slot" + i);
+    }
+
+    const string Exit = "tap Level5/Door/Exit\nwait 2\nexpect Chat: Whoa, the barrel!\nexpect image Level5/Barrel\ntap Window_Chat\nwait 2\ntap Window_Chat\nwait 3";
+
+    [Fact]
+    public void Level5_PlaysToTheNextLevel()
+    {
+        Play play = new Play().Run("Level5.txt");
+        Pour(play, 0, 1, 2, 3);
+        Assert.Equal("", Play.Level("Level5Bag", "L5Cup") + Play.Level("Level5Bag", "L5Screw"));
+        play.Run("tap PopCloseTrigger 0 -800");
+        Use(play, "L5Handle", "Level5/Socket").Run("tap Level5/Tank\nwait 1");
+        Use(play, "L5Gear", "Pop5FishTank/Pump").Run("wait 2\nexpect! pops: Pop5FishTank").Run(Exit + "\nexpect level: Level6");
+        Assert.Equal("5", play.Global(AppConst.KeyLevelNow));
+        Assert.DoesNotContain("error:", play.Out.ToString());
+    }
+
+    // Suitcases, barrel, tank and door come back as saved; a wrong pouring order gives the cups back empty.
+    [Fact]
+    public void Level5_KeepsItsStateAfterReload()
+    {
+        Play play = new Play(new Play().Run("Level5.txt").Save).Run(Reopen + "expect! Suitcase\nexpect image Level5/BarrelFull");
+        Pour(play, 1, 0, 2, 3);
+        play.Run("expect touch Pop5FishTank/Slot0");
+        Assert.Equal("4", Play.Level("Level5Bag", "L5Cup"));
+        play.Run("tap PopCloseTrigger 0 -800");
+        Pour(play, 0, 1, 2, 3);
+        play = new Play(play.Save).Run(Reopen + "tap Level5/Tank\nwait 1\nexpect! touch Pop5FishTank/Slot0");
+        Use(play, "L5Gear", "Pop5FishTank/Pump").Run("expect image Pop5FishTank/Gear\nexpect pops: Pop5FishTank");
+        play = new Play(play.Save).Run(Reopen);
+        Use(play, "L5Handle", "Level5/Socket").Run("wait 2\nexpect touch Level5/Door/Exit");
+        play = new Play(play.Save).Run(Reopen + "expect touch Level5/Door/Exit").Run(Exit);
+        Assert.Equal("5", play.Global(AppConst.KeyLevelNow));
+    }
+}
