@@ -74,6 +74,12 @@ public class Start
                 if (go == null)
                 {
                     m_Out.WriteLine("no active object " + (w.Length > 1 ? w[1] : ""));
+                    // A finger lifted over something that went away is lifted all the same.
+                    if (w[0] == "up")
+                    {
+                        Host.Pointer(Input.mousePosition, false);
+                        Run(FrameTime);
+                    }
                     break;
                 }
                 Vector2 at = (Vector2)go.transform.position + new Vector2(F(2), F(3));

@@ -86,11 +86,14 @@ namespace UnityEngine
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
 
-        // Whether a screen point falls inside this rect (position at the centre, size unscaled).
+        // Whether a screen point falls inside this rect: position at the centre, size scaled by
+        // this object's and its parents' scale.
         internal bool Contains(Vector2 point)
         {
             Vector3 p = position;
-            return Mathf.Abs(point.x - p.x) <= m_SizeDelta.x / 2 && Mathf.Abs(point.y - p.y) <= m_SizeDelta.y / 2;
+            Vector2 size = m_SizeDelta;
+            for (Transform t = this; t != null; t = t.m_Parent) size = new Vector2(size.x * t.m_LocalScale.x, size.y * t.m_LocalScale.y);
+            return Mathf.Abs(point.x - p.x) <= Mathf.Abs(size.x) / 2 && Mathf.Abs(point.y - p.y) <= Mathf.Abs(size.y) / 2;
         }
     }
 }
