@@ -155,7 +155,9 @@ public class Start
             Graphic graphic = g.GetComponent<Graphic>();
             if (graphic == null || !graphic.enabled || graphic.color.a <= 0 || !Shown(g.transform)) continue;
             if (graphic is Text text && text.text.Length > 0) sb.AppendLine("text " + ShortPath(g.transform) + ": " + text.text.Replace("\n", " "));
-            if (graphic is Image image && image.sprite != null) sb.AppendLine("image " + ShortPath(g.transform) + ": " + image.sprite.name + Where(g.transform));
+            if (graphic is Image image && image.sprite != null)
+                sb.AppendLine("image " + ShortPath(g.transform) + ": " + image.sprite.name + Where(g.transform)
+                    + (image.fillAmount < 1 ? string.Format(CultureInfo.InvariantCulture, " filled {0:0.##}", image.fillAmount) : ""));
         }
         // What a finger at an object's centre would reach: the object itself, answering a touch.
         foreach (GameObject g in objects)
