@@ -8,7 +8,6 @@ public class Level2Tests
     // Case split into rod and hook, combined to a pole that pushes the crate down.
     const string Pole = "wait 1\ntap BagItem\ntap BagItem\nwait 1\ntap BagItem[0]\ntap BagItem[1]\nwait 1\ntap BagItem\ntap Level2/CrateHigh\ntap Level2/Crate";
     const string Door = "wait 1\ndown BagItem\nmove BagItem -40 0\nmove Level2/Door\nup Level2/Door\nwait 1\ntap Level2/DoorOpen\nwait 3\ntap Window_Chat\nwait 2\ntap Window_Chat\nwait 3";
-    const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
 
     static Vector2 Pos(string path) => ((RectTransform)Start.Find(path).transform).anchoredPosition;
     static int[] Rolls() => Enumerable.Range(0, 3).Select(i => (int)System.Math.Round(Pos("Pop2Drawer/Dial" + i + "/Roll").y / 150)).ToArray();
@@ -80,7 +79,7 @@ public class Level2Tests
     {
         Play play = new Play().Run("Level2.txt").Run("tap Pop2Drawer/Dial1\nwait 1");
         int[] rolls = Rolls();
-        play = new Play(play.Save).Run(Reopen + "tap Level2/Drawer");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level2/Drawer");
         Assert.Equal(rolls, Rolls());
         Dials(play);
         play.Run(Pole);
@@ -88,7 +87,7 @@ public class Level2Tests
         int to = Enumerable.Range(0, 9).First(c => c != blocks[2] && Cells(new[] { blocks[0], blocks[1], c }) != null);
         play.Run("down " + At(blocks[2]) + "\nup " + At(to));
         blocks[2] = to;
-        play = new Play(play.Save).Run(Reopen + "tap Level2/Drawer\nexpect TopText: It's open!\ntap PopCloseTrigger 0 -800\ntap Level2/Crate");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level2/Drawer\nexpect TopText: It's open!\ntap PopCloseTrigger 0 -800\ntap Level2/Crate");
         Assert.Equal(blocks, Blocks());
         Crate(play);
         Assert.Equal("1", Play.Level("Level2Bag", "L2Key"));

@@ -58,7 +58,6 @@ public class Level3Tests
         Assert.DoesNotContain("error:", play.Out.ToString());
     }
 
-    const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
 
     // The levers come back as saved; a fuse set before a reload still counts for the panel.
     [Fact]
@@ -66,11 +65,11 @@ public class Level3Tests
     {
         Play play = new Play().Run("Level3.txt").Run("tap Pop3Lever/Bar1\nwait 1");
         int[] knobs = Knobs();
-        play = new Play(play.Save).Run(Reopen + "tap Level3/Net");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level3/Net");
         Assert.Equal(knobs, Knobs());
         Levers(play);
         play.Run("tap BagItem[0]\ntap Level3/Net\ntap Level3/Fuse\nwait 1\ntap Level3/Panel\ntap BagItem[1]\ntap Pop3Panel/Socket0\nexpect image Pop3Panel/Socket0/In");
-        play = new Play(play.Save).Run(Reopen + @"tap Level3/Panel
+        play = new Play(play.Save).Run(Play.Reopen + @"tap Level3/Panel
             expect image Pop3Panel/Socket0/In
             expect! touch Pop3Panel/Socket0
             tap BagItem

@@ -5,7 +5,6 @@ using Xunit;
 
 public class Level4Tests
 {
-    const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
     static Image Img(string path) => Start.Find(path).GetComponent<Image>();
     static string[] Pieces() => Enumerable.Range(0, 4).Select(i => Img("Pop4Jigsaw/Piece" + i).sprite.name).ToArray();
     static int[] Dials() => Enumerable.Range(0, 3).Select(i => (int)System.Math.Round((360 - Start.Find("Pop4Disc/Dial" + i + "/Pointer").transform.eulerAngles.z) / 90) % 4).ToArray();
@@ -65,22 +64,22 @@ public class Level4Tests
     {
         Play play = new Play().Run("Level4.txt").Run("tap Pop4Jigsaw/Piece0\ntap Pop4Jigsaw/Piece3");
         string[] pieces = Pieces();
-        play = new Play(play.Save).Run(Reopen + "tap Level4/Frame");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level4/Frame");
         Assert.Equal(pieces, Pieces());
         Jigsaw(play);
         Paint(play, 0, 1);
         Paint(play, 2, 2);
         Paint(play, 1, 1);
         play.Run("expect! text Pop4Paint/Code");
-        play = new Play(play.Save).Run(Reopen + "tap Level4/Picture");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level4/Picture");
         Assert.Equal(new Color(1, 1, 0, 1), Img("Pop4Paint/Area0/Paint").color);
         Paint(play, 0, 0);
         play.Run(Disc + "\ntap Pop4Disc/Dial2");
         int[] dials = Dials();
-        play = new Play(play.Save).Run(Reopen + "tap Level4/Dials");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level4/Dials");
         Assert.Equal(dials, Dials());
         Code(play);
-        play = new Play(play.Save).Run(Reopen + "expect touch Level4/Tray\nexpect image Level4/Key").Run(Exit);
+        play = new Play(play.Save).Run(Play.Reopen + "expect touch Level4/Tray\nexpect image Level4/Key").Run(Exit);
         Assert.Equal("4", play.Global(AppConst.KeyLevelNow));
     }
 }

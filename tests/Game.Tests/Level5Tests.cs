@@ -3,7 +3,6 @@ using Xunit;
 
 public class Level5Tests
 {
-    const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
 
     // The bag item showing the given sprite, as a path for tap.
     static string Item(string name)
@@ -42,17 +41,17 @@ public class Level5Tests
     [Fact]
     public void Level5_KeepsItsStateAfterReload()
     {
-        Play play = new Play(new Play().Run("Level5.txt").Save).Run(Reopen + "expect! Suitcase\nexpect image Level5/BarrelFull");
+        Play play = new Play(new Play().Run("Level5.txt").Save).Run(Play.Reopen + "expect! Suitcase\nexpect image Level5/BarrelFull");
         Pour(play, 1, 0, 2, 3);
         play.Run("expect touch Pop5FishTank/Slot0");
         Assert.Equal("4", Play.Level("Level5Bag", "L5Cup"));
         play.Run("tap PopCloseTrigger 0 -800");
         Pour(play, 0, 1, 2, 3);
-        play = new Play(play.Save).Run(Reopen + "tap Level5/Tank\nwait 1\nexpect! touch Pop5FishTank/Slot0");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level5/Tank\nwait 1\nexpect! touch Pop5FishTank/Slot0");
         Use(play, "L5Gear", "Pop5FishTank/Pump").Run("expect image Pop5FishTank/Gear\nexpect pops: Pop5FishTank");
-        play = new Play(play.Save).Run(Reopen);
+        play = new Play(play.Save).Run(Play.Reopen);
         Use(play, "L5Handle", "Level5/Socket").Run("wait 2\nexpect touch Level5/Door/Exit");
-        play = new Play(play.Save).Run(Reopen + "expect touch Level5/Door/Exit").Run(Exit);
+        play = new Play(play.Save).Run(Play.Reopen + "expect touch Level5/Door/Exit").Run(Exit);
         Assert.Equal("5", play.Global(AppConst.KeyLevelNow));
     }
 }

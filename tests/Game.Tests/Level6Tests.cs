@@ -4,7 +4,6 @@ using Xunit;
 
 public class Level6Tests
 {
-    const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
     // The crank (from the gears) raises the console that opens the tubes.
     const string Crank = "tap PopCloseTrigger 0 -800\ntap BagItem\ntap Level6/Crank\nwait 2.5\ntap Level6/Console\n";
     const string Screen = "tap PopCloseTrigger 0 -800\nwait 2.5\ntap Level6/MidScreen1\n";
@@ -83,15 +82,15 @@ public class Level6Tests
         (gears[0], gears[1]) = (gears[1], gears[0]);
         if (Solved(gears)) { (gears[0], gears[1], gears[2], gears[3]) = (gears[1], gears[0], gears[3], gears[2]); a = 2; }
         play.Run($"tap Pop6Gear/Gear{a}\ntap Pop6Gear/Gear{a + 1}");
-        play = new Play(play.Save).Run(Reopen + "tap Level6/GearBox");
+        play = new Play(play.Save).Run(Play.Reopen + "tap Level6/GearBox");
         Assert.Equal(gears, Gears());
         Gears(play);
         play.Run(Crank + "tap Pop6Tube/Tube0\nwait 1");
         int[] tubes = Tubes();
-        play = new Play(play.Save).Run(Reopen + "expect image Level6/MidScreen0\nexpect Console: L6Console at 540,1155\ntap Level6/Console");
+        play = new Play(play.Save).Run(Play.Reopen + "expect image Level6/MidScreen0\nexpect Console: L6Console at 540,1155\ntap Level6/Console");
         Assert.Equal(tubes, Tubes());
         Tubes(play);
         play.Run(Screen + Keys("112") + "expect pops: Pop6GreenLock\nwait 1\n" + Keys("312") + "expect! pops: Pop6GreenLock\ntap Level6/Rocker\nwait 1");
-        new Play(play.Save).Run(Reopen + "expect touch Level6/Hatch\nexpect! touch Level6/Rocker\nexpect touch Level6/MidScreen1");
+        new Play(play.Save).Run(Play.Reopen + "expect touch Level6/Hatch\nexpect! touch Level6/Rocker\nexpect touch Level6/MidScreen1");
     }
 }

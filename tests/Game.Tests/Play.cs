@@ -12,6 +12,9 @@ using Xunit;
 
 public class Play
 {
+    /// <summary>Back into the level the picker shows (after Unlock-all), as after a restart.</summary>
+    public const string Reopen = "tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3\n";
+
     public readonly StringWriter Out = new StringWriter();
     public readonly string Save;
     public readonly Start Start;
