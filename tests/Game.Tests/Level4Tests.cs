@@ -31,7 +31,9 @@ public class Level4Tests
         p.Run("wait 1");
     }
 
-    static void Paint(Play p, int area, int paint) => p.Run($"tap {Item("L4Paint" + paint)}\ntap Pop4Paint/Area{area}");
+    // Drags the paint onto the area.
+    static void Paint(Play p, int area, int paint) =>
+        p.Run($"down {Item("L4Paint" + paint)}\nmove {Item("L4Paint" + paint)} -40 0\nmove Pop4Paint/Area{area}\nup Pop4Paint/Area{area}");
 
     // Turns each dial to the code 1 3 2 shown by the painting.
     static void Code(Play p)
