@@ -52,7 +52,7 @@ public class Start
     {
         string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0 || w[0].StartsWith("#")) return true;
-        float F(int i) => i < w.Length ? float.Parse(w[i], CultureInfo.InvariantCulture) : 0;
+        float F(int i) => i < w.Length && float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0;
         switch (w[0])
         {
             case "quit": return false;
