@@ -1,7 +1,7 @@
 /*
  * Runs the game as the start does, in a fresh scene over a save folder, and plays command
  * scripts: the start's commands, plus "expect TEXT", which checks that the next look shows TEXT,
- * and "expect! TEXT", that it does not.
+ * and "expect! TEXT", that it does not. No error or exception may be logged while it plays.
  */
 using System;
 using System.IO;
@@ -35,13 +35,15 @@ public class Play
     {
         if (!script.Contains("\n") && File.Exists(Path.Combine(AppContext.BaseDirectory, "Scripts", script)))
             script = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scripts", script));
+        int from = Out.ToString().Length;
         foreach (string raw in script.Split('\n'))
         {
             string line = raw.Trim();
             if (line.StartsWith("expect! ")) Assert.DoesNotContain(line.Substring(8), Start.Look());
             else if (line.StartsWith("expect ")) Assert.Contains(line.Substring(7), Start.Look());
             else Start.Execute(line);
-            Assert.DoesNotContain("exception:", Out.ToString());
+            Assert.DoesNotContain("exception:", Out.ToString().Substring(from));
+            Assert.DoesNotContain("error:", Out.ToString().Substring(from));
         }
         return this;
     }
