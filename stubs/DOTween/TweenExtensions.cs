@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the chained settings (SetEase, SetLoops, SetDelay ...),
-// the controls on a tween (Pause, Restart, Rewind, Complete, Kill ...) and the controls that
+// the controls on a tween (Pause, Restart, Rewind, Complete ...) and the controls that
 // find tweens by their target (DOKill, DOComplete, DORestart, DORewind, DOPause).
 using UnityEngine;
 
@@ -82,11 +82,6 @@ namespace DG.Tweening
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active && t.isPlaying;
-        }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (t != null) t.DoKill(complete);
         }
     }
 

@@ -125,11 +125,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in s_Coroutines) if (c.m_Owner == owner) c.m_Stopped = true;
-        }
-
         // Runs the routine to its next yield and notes what it waits for.
         static void Advance(Coroutine c)
         {
@@ -180,7 +175,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -188,7 +182,6 @@ namespace UnityEngine
         {
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            unscaledTime += dt;
             realtimeSinceStartup += dt;
             time += deltaTime;
             frameCount++;
@@ -197,7 +190,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScale = 1;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0;
             frameCount = 0;
         }
     }
@@ -293,7 +286,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Application.Log(message?.ToString(), "", LogType.Log);
-        public static void LogWarning(object message) => Application.Log(message?.ToString(), "", LogType.Warning);
         public static void LogError(object message) => Application.Log(message?.ToString(), Environment.StackTrace, LogType.Error);
         public static void LogException(Exception e) => Application.Log(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception);
     }
@@ -304,6 +296,5 @@ namespace UnityEngine
         public static void InitState(int seed) => s_Random = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
         public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
-        public static float value => (float)s_Random.NextDouble();
     }
 }

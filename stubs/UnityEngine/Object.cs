@@ -218,7 +218,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine coroutine) { if (coroutine != null) coroutine.m_Stopped = true; }
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     public class YieldInstruction { }

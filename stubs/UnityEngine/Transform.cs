@@ -50,7 +50,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
@@ -60,7 +59,6 @@ namespace UnityEngine
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue - 1);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
 
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 position
         {
             get => m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition;
@@ -74,7 +72,6 @@ namespace UnityEngine
             set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
         public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
     }
 

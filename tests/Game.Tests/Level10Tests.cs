@@ -15,7 +15,7 @@ public class Level10Tests
     public void Level10_ReloadKeepsGateSerialAndDoorLock()
     {
         Play play = new Play().Run("Level10.txt");
-        play = new Play(play.Save).Run(Play.Reopen + @"
+        play = play.Reload().Run(@"
             expect image Level10/Car: L10Car at 705,946
             expect! image Level10/Gate/Gear0
             expect text Level10/Gate/Consoles/Clue1: 2 - 4
@@ -28,13 +28,13 @@ public class Level10Tests
             tap Pop10DoorLock/B0
             tap Pop10DoorLock/B2
             wait 1.5");
-        play = new Play(play.Save).Run(Play.Reopen + @"
+        play = play.Reload().Run(@"
             expect image Level10/Exit/Door: L10Door at 176,660
             expect! touch Level10/Keypad
             expect touch Level10/Exit/Lift
             tap Lift
             wait 1");
-        play = new Play(play.Save).Run(Play.Reopen + @"
+        play = play.Reload().Run(@"
             expect touch Level10/Exit/Lift");
         Assert.Equal("18", Play.Level("Level10", "StepNow"));
     }

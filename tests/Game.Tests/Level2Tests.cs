@@ -79,7 +79,7 @@ public class Level2Tests
     {
         Play play = new Play().Run("Level2.txt").Run("tap Pop2Drawer/Dial1\nwait 1");
         int[] rolls = Rolls();
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level2/Drawer");
+        play = play.Reload().Run("tap Level2/Drawer");
         Assert.Equal(rolls, Rolls());
         Dials(play);
         play.Run(Pole);
@@ -87,7 +87,7 @@ public class Level2Tests
         int to = Enumerable.Range(0, 9).First(c => c != blocks[2] && Cells(new[] { blocks[0], blocks[1], c }) != null);
         play.Run("down " + At(blocks[2]) + "\nup " + At(to));
         blocks[2] = to;
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level2/Drawer\nexpect TopText: It's open!\ntap PopCloseTrigger 0 -800\ntap Level2/Crate");
+        play = play.Reload().Run("tap Level2/Drawer\nexpect TopText: It's open!\ntap PopCloseTrigger 0 -800\ntap Level2/Crate");
         Assert.Equal(blocks, Blocks());
         Crate(play);
         Assert.Equal("1", Play.Level("Level2Bag", "L2Key"));

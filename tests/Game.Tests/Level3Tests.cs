@@ -65,11 +65,11 @@ public class Level3Tests
     {
         Play play = new Play().Run("Level3.txt").Run("tap Pop3Lever/Bar1\nwait 1");
         int[] knobs = Knobs();
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level3/Net");
+        play = play.Reload().Run("tap Level3/Net");
         Assert.Equal(knobs, Knobs());
         Levers(play);
         play.Run("tap BagItem[0]\ntap Level3/Net\ntap Level3/Fuse\nwait 1\ntap Level3/Panel\ntap BagItem[1]\ntap Pop3Panel/Socket0\nexpect image Pop3Panel/Socket0/In");
-        play = new Play(play.Save).Run(Play.Reopen + @"tap Level3/Panel
+        play = play.Reload().Run(@"tap Level3/Panel
             expect image Pop3Panel/Socket0/In
             expect! touch Pop3Panel/Socket0
             tap BagItem

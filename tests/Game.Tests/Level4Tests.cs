@@ -9,13 +9,6 @@ public class Level4Tests
     static string[] Pieces() => Enumerable.Range(0, 4).Select(i => Img("Pop4Jigsaw/Piece" + i).sprite.name).ToArray();
     static int[] Dials() => Enumerable.Range(0, 3).Select(i => (int)System.Math.Round((360 - Start.Find("Pop4Disc/Dial" + i + "/Pointer").transform.eulerAngles.z) / 90) % 4).ToArray();
 
-    // The bag item showing the given sprite, as a path for tap.
-    static string Item(string name)
-    {
-        var items = Start.Find("Window_Bag/Root/Scroll/Content").GetComponentsInChildren<BagItem>().ToList();
-        int i = items.FindIndex(b => b.m_Icon.sprite.name == name);
-        return items.Count > 1 ? $"BagItem[{i}]" : "BagItem";
-    }
 
     // Swaps pieces into order (each swap is saved; the last one opens the paint pop).
     static void Jigsaw(Play p)
@@ -33,7 +26,7 @@ public class Level4Tests
 
     // Drags the paint onto the area.
     static void Paint(Play p, int area, int paint) =>
-        p.Run($"down {Item("L4Paint" + paint)}\nmove {Item("L4Paint" + paint)} -40 0\nmove Pop4Paint/Area{area}\nup Pop4Paint/Area{area}");
+        p.Run($"down {Play.Item("L4Paint" + paint)}\nmove {Play.Item("L4Paint" + paint)} -40 0\nmove Pop4Paint/Area{area}\nup Pop4Paint/Area{area}");
 
     // Turns each dial to the code 1 3 2 shown by the painting.
     static void Code(Play p)
@@ -66,22 +59,22 @@ public class Level4Tests
     {
         Play play = new Play().Run("Level4.txt").Run("tap Pop4Jigsaw/Piece0\ntap Pop4Jigsaw/Piece3");
         string[] pieces = Pieces();
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level4/Frame");
+        play = play.Reload().Run("tap Level4/Frame");
         Assert.Equal(pieces, Pieces());
         Jigsaw(play);
         Paint(play, 0, 1);
         Paint(play, 2, 2);
         Paint(play, 1, 1);
         play.Run("expect! text Pop4Paint/Code");
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level4/Picture");
+        play = play.Reload().Run("tap Level4/Picture");
         Assert.Equal(new Color(1, 1, 0, 1), Img("Pop4Paint/Area0/Paint").color);
         Paint(play, 0, 0);
         play.Run(Disc + "\ntap Pop4Disc/Dial2");
         int[] dials = Dials();
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level4/Dials");
+        play = play.Reload().Run("tap Level4/Dials");
         Assert.Equal(dials, Dials());
         Code(play);
-        play = new Play(play.Save).Run(Play.Reopen + "expect touch Level4/Tray\nexpect image Level4/Key").Run(Exit);
+        play = play.Reload().Run("expect touch Level4/Tray\nexpect image Level4/Key").Run(Exit);
         Assert.Equal("4", play.Global(AppConst.KeyLevelNow));
     }
 }

@@ -4,15 +4,7 @@ using Xunit;
 public class Level5Tests
 {
 
-    // The bag item showing the given sprite, as a path for tap.
-    static string Item(string name)
-    {
-        var items = Start.Find("Window_Bag/Root/Scroll/Content").GetComponentsInChildren<BagItem>().ToList();
-        int i = items.FindIndex(b => b.m_Icon.sprite.name == name);
-        return items.Count > 1 ? $"BagItem[{i}]" : "BagItem";
-    }
-
-    static Play Use(Play p, string item, string at) => p.Run($"tap {Item(item)}\ntap {at}\nwait 1");
+    static Play Use(Play p, string item, string at) => p.Run($"tap {Play.Item(item)}\ntap {at}\nwait 1");
 
     // Fills the empty cups at the bottles, opens the tank and pours cup order[i] into slot i.
     static void Pour(Play p, params int[] order)
@@ -41,17 +33,17 @@ public class Level5Tests
     [Fact]
     public void Level5_KeepsItsStateAfterReload()
     {
-        Play play = new Play(new Play().Run("Level5.txt").Save).Run(Play.Reopen + "expect! Suitcase\nexpect image Level5/BarrelFull");
+        Play play = new Play().Run("Level5.txt").Reload().Run("expect! Suitcase\nexpect image Level5/BarrelFull");
         Pour(play, 1, 0, 2, 3);
         play.Run("expect touch Pop5FishTank/Slot0");
         Assert.Equal("4", Play.Level("Level5Bag", "L5Cup"));
         play.Run("tap PopCloseTrigger 0 -800");
         Pour(play, 0, 1, 2, 3);
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level5/Tank\nwait 1\nexpect! touch Pop5FishTank/Slot0");
+        play = play.Reload().Run("tap Level5/Tank\nwait 1\nexpect! touch Pop5FishTank/Slot0");
         Use(play, "L5Gear", "Pop5FishTank/Pump").Run("expect image Pop5FishTank/Gear\nexpect pops: Pop5FishTank");
-        play = new Play(play.Save).Run(Play.Reopen);
+        play = play.Reload();
         Use(play, "L5Handle", "Level5/Socket").Run("wait 2\nexpect touch Level5/Door/Exit");
-        play = new Play(play.Save).Run(Play.Reopen + "expect touch Level5/Door/Exit").Run(Exit);
+        play = play.Reload().Run("expect touch Level5/Door/Exit").Run(Exit);
         Assert.Equal("5", play.Global(AppConst.KeyLevelNow));
     }
 }

@@ -82,15 +82,15 @@ public class Level6Tests
         (gears[0], gears[1]) = (gears[1], gears[0]);
         if (Solved(gears)) { (gears[0], gears[1], gears[2], gears[3]) = (gears[1], gears[0], gears[3], gears[2]); a = 2; }
         play.Run($"tap Pop6Gear/Gear{a}\ntap Pop6Gear/Gear{a + 1}");
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level6/GearBox");
+        play = play.Reload().Run("tap Level6/GearBox");
         Assert.Equal(gears, Gears());
         Gears(play);
         play.Run(Crank + "tap Pop6Tube/Tube0\nwait 1");
         int[] tubes = Tubes();
-        play = new Play(play.Save).Run(Play.Reopen + "expect image Level6/MidScreen0\nexpect Console: L6Console at 540,1155\ntap Level6/Console");
+        play = play.Reload().Run("expect image Level6/MidScreen0\nexpect Console: L6Console at 540,1155\ntap Level6/Console");
         Assert.Equal(tubes, Tubes());
         Tubes(play);
         play.Run(Screen + Keys("112") + "expect pops: Pop6GreenLock\nwait 1\n" + Keys("312") + "expect! pops: Pop6GreenLock\ntap Level6/Rocker\nwait 1");
-        new Play(play.Save).Run(Play.Reopen + "expect touch Level6/Hatch\nexpect! touch Level6/Rocker\nexpect touch Level6/MidScreen1");
+        play.Reload().Run("expect touch Level6/Hatch\nexpect! touch Level6/Rocker\nexpect touch Level6/MidScreen1");
     }
 }

@@ -46,10 +46,10 @@ public class Level7Tests
     public void Level7_LocksKeepTheirStateAfterReload()
     {
         Play play = new Play().Run("Level7.txt").Run("tap Level7/Machine\n" + Link(0, 2) + Link(1, 3));
-        play = new Play(play.Save).Run(Play.Reopen + "tap Level7/Machine\nexpect W0/N: 0\nexpect W3/N: 1\ntap Pop7Belt/Lines/Line[0]\nexpect W0/N: 1\n"
+        play = play.Reload().Run("tap Level7/Machine\nexpect W0/N: 0\nexpect W3/N: 1\ntap Pop7Belt/Lines/Line[0]\nexpect W0/N: 1\n"
             + Link(0, 1) + Link(3, 2) + "wait 1\nexpect W2/N: 0\nexpect! Tray/Fuel\ntap PopCloseTrigger 0 -800\n" + Tape
             + "tap Level7/Machine\nwait 1\nexpect image Pop7Belt/Tray/Fuel\n" + Hatch + "tap BagItem\ntap Pop7DoorLock/Slot\nexpect image Level7/DoorSun");
-        new Play(play.Save).Run(Play.Reopen + "expect image Level7/DoorSun\nexpect image Level7/Chick\nexpect! Level7/Glass\ntap Level7/Door\ntap Pop7DoorLock/Slot\nexpect! image Level7/DoorSun\n"
+        play.Reload().Run("expect image Level7/DoorSun\nexpect image Level7/Chick\nexpect! Level7/Glass\ntap Level7/Door\ntap Pop7DoorLock/Slot\nexpect! image Level7/DoorSun\n"
             + "tap PopCloseTrigger 0 -800\ntap Level7/Star\ntap Level7/Moon\ntap Level7/Door\nexpect pops: Pop7DoorLock\n" + Sun + "expect touch Level7/DoorOpen");
     }
 }

@@ -48,8 +48,6 @@ public class Level8Tests
         p.Run((moves[Str(s)] == "" ? $"down MainBG/Peg{t}\nup MainBG/Peg{t}\n" : moves[Str(s)]) + "wait 1");
     }
 
-    static Play Reload(Play p) => new Play(p.Save).Run("tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3");
-
     [Fact]
     public void Level8_PlaysToTheNextLevel()
     {
@@ -59,7 +57,7 @@ public class Level8Tests
         Door(play);
         play.Run("tap Level8/Tomatoes\nwait 1\n" + Load + "tap BagItem[0]\ntap Level8/Fuse\nwait 4\n" + Load);
         // Shot 1 took back the three loads; after a reload with tomato and paper in, the fuse takes the tap.
-        play = Reload(play).Run("expect image Level8/Sign0\nexpect! image Level8/Sign1\ntap BagItem[0]\ntap Level8/Fuse\nwait 4\n" + Load);
+        play = play.Reload().Run("expect image Level8/Sign0\nexpect! image Level8/Sign1\ntap BagItem[0]\ntap Level8/Fuse\nwait 4\n" + Load);
         // The third shot uses up the match.
         play.Run("tap BagItem\ntap Level8/Fuse\nwait 4\nexpect image Level8/Sign2\nexpect! BagItem\n" + Exit);
         Assert.Equal("16", Play.Level("Level8", "StepNow"));
@@ -83,7 +81,7 @@ public class Level8Tests
         var (f, t) = new[] { (0, 1), (1, 0), (1, 2), (2, 1) }.First(m => s[m.Item1] != "" && !Solved(Moved(s, m.Item1, m.Item2)));
         play.Run(Drag(f, t));
         Assert.Equal(Str(Moved(s, f, t)), Str(Pegs()));
-        play = Reload(play).Run("tap Level8/Box\nwait 0.5");
+        play = play.Reload().Run("tap Level8/Box\nwait 0.5");
         Assert.Equal(b, Bars());
         Box(play);
         play.Run("expect touch Pop8WoodenBox/Handle\ntap PopCloseTrigger 0 -800\ntap Level8/Door\nwait 0.5");

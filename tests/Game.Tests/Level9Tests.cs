@@ -23,8 +23,6 @@ public class Level9Tests
         }
     }
 
-    static Play Reload(Play p) => new Play(p.Save).Run("tap Window_Start/Root/BtnStart\nwait 1\ntap BtnPlay\nwait 3");
-
     [Fact]
     public void Level9_PlaysToTheNextLevel()
     {
@@ -46,7 +44,7 @@ public class Level9Tests
         play.Run("tap Pop9Shark/Fish" + (k == 1 ? 1 : 0) + "\nexpect! image Pop9Shark/Fish0/Caught\nexpect! image Pop9Shark/Fish1/Caught");
         for (; k != 1; k = (k + 1) % 12) play.Run("tap Pop9Shark/Gear");
         play.Run("tap Pop9Shark/Fish0");
-        play = Reload(play).Run("tap Level9/Tank\nexpect image Pop9Shark/Fish0/Caught\nexpect Pop9Shark/Gear at 540,910 turned 330");
+        play = play.Reload().Run("tap Level9/Tank\nexpect image Pop9Shark/Fish0/Caught\nexpect Pop9Shark/Gear at 540,910 turned 330");
         Tank(play);
         play.Run("expect image Pop9Shark/Gear2\nexpect! touch Pop9Shark/Gear");
         Assert.Equal("1", Play.Level("Level9", "StepNow"));

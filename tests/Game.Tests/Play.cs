@@ -5,6 +5,7 @@
  */
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +47,17 @@ public class Play
             Assert.DoesNotContain("error:", Out.ToString().Substring(from));
         }
         return this;
+    }
+
+    /// <summary>Quits and starts again over the same save, back into the level the picker shows.</summary>
+    public Play Reload() => new Play(Save).Run(Reopen);
+
+    /// <summary>The bag item showing the given sprite, as a path for tap.</summary>
+    public static string Item(string name)
+    {
+        var items = Start.Find("Window_Bag/Root/Scroll/Content").GetComponentsInChildren<BagItem>().ToList();
+        int i = items.FindIndex(b => b.m_Icon.sprite.name == name);
+        return items.Count > 1 ? $"BagItem[{i}]" : "BagItem";
     }
 
     public string Look() => Start.Look();
