@@ -84,13 +84,13 @@ namespace UnityEngine
         public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
 
         // Whether a screen point falls inside this rect: position at the centre, size scaled by
-        // this object's and its parents' scale.
+        // this object's and its parents' scale (scaled to nothing, it holds no point).
         internal bool Contains(Vector2 point)
         {
             Vector3 p = position;
             Vector2 size = m_SizeDelta;
             for (Transform t = this; t != null; t = t.m_Parent) size = new Vector2(size.x * t.m_LocalScale.x, size.y * t.m_LocalScale.y);
-            return Mathf.Abs(point.x - p.x) <= Mathf.Abs(size.x) / 2 && Mathf.Abs(point.y - p.y) <= Mathf.Abs(size.y) / 2;
+            return size.x != 0 && size.y != 0 && Mathf.Abs(point.x - p.x) <= Mathf.Abs(size.x) / 2 && Mathf.Abs(point.y - p.y) <= Mathf.Abs(size.y) / 2;
         }
     }
 }

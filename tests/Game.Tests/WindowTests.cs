@@ -30,7 +30,7 @@ public class WindowTests
         Play play = new Play().Run(ToLevel1 + "tap Window_Bag/Root/BtnSetting\ntap Window_Setting/Root/BtnStore\nexpect windows: Window_Bag, Window_Store\n"
             + "tap Window_Store/Root/BtnClose\ntap Window_Bag/Root/BtnSetting\ntap Window_Setting/Root/BtnShare\nwait 0.2\nexpect windows: Window_Bag\n"
             + "wait 10\ntap Window_Bag/Root/BtnSetting\ntap Window_Setting/Root/BtnClose\nwait 0.2\nexpect windows: Window_Bag, Window_Pause\n"
-            + "tap Window_Pause/Root/BtnClose\n"
+            + "tap Window_Pause/Root/BtnClose\nexpect touch Level1/Clippers\n"
             + "tap Window_Bag/Root/BtnSetting\ntap Window_Setting/Root/BtnHome\nwait 3\nexpect windows: Window_Start\nexpect level: \n");
         Assert.Contains("Share(Mr.Unchain - EscapeTheDeepSea, https://store.example/app/000000, " + play.Save + "/ScreenShot.jpg)", play.Out.ToString());
         Assert.Equal(1, Time.timeScale);
@@ -46,7 +46,8 @@ public class WindowTests
         IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs(new Product("mrunchain1_1")));
         IAPManager.Instance.ProcessPurchase(new PurchaseEventArgs(new Product("mrunchain1_3")));
         play.Run("wait 0.2\nexpect text Window_CW/Root/Content: You got 80 coins\nexpect text Window_Store/Root/Coin: 121\nexpect! Item0\nexpect! Item2\ntap Window_CW/Root/BtnYes\n"
-            + "tap BtnAD\nexpect text Window_CW/Root/Content: Watch an ad for 1 coin?\ntap Window_CW/Root/BtnYes\nwait 0.2\nexpect text Window_Store/Root/Coin: 122");
+            + "tap BtnAD\nexpect text Window_CW/Root/Content: Watch an ad for 1 coin?\ntap Window_CW/Root/BtnYes\nwait 0.2\nexpect text Window_Store/Root/Coin: 122\n"
+            + "expect windows: Window_Start, Window_Store, Window_Pause, Window_CW\ntap Window_CW/Root/BtnYes\nexpect! Window_CW\ntap Window_Pause/Root/BtnClose\nexpect! Window_Pause");
         Assert.Equal("1", play.Global(AppConst.KeyFirsetPurchased));
         Assert.Equal("1", play.Global(AppConst.KeyTimePurchased));
     }
@@ -75,8 +76,10 @@ public class WindowTests
     [Fact]
     public void GoingToTheBackgroundPausesWithABannerAndComingBackUnmutes()
     {
-        new Play().Run("pause\nexpect! Window_Pause\nresume\nwait 5\npause\nexpect windows: Window_Start, Window_Pause\nexpect muted\n"
-            + "resume\nexpect! muted\nexpect Window_Pause\ntap Window_Pause/Root/BtnClose\nexpect! Window_Pause");
+        Play play = new Play().Run("pause\nexpect! Window_Pause\nresume\nwait 5\npause\nexpect text Window_Pause/Root/Title: Paused\n"
+            + "expect touch Window_Pause/Root/BtnClose\nexpect muted\ntap Window_Pause/Root/BtnClose\nexpect! muted\nexpect! Window_Pause");
         Assert.Equal(1, Time.timeScale);
+        play.Run("pause\nresume\nexpect! muted\nexpect Window_Pause");
+        Assert.Equal(0, Time.timeScale);
     }
 }
