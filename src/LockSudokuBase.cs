@@ -119,6 +119,8 @@ public class LockSudokuBase : LockBase
                     }
                 }
             }
+            // A fresh deal that comes out solved is dealt again on a cleared board.
+            if (ChargeOpen()) { CloseInit(); return; }
         }
       
         else 

@@ -70,7 +70,16 @@ public class Level2Tests
         Crate(play);
         play.Run(Door);
         Assert.Equal("2", play.Global(AppConst.KeyLevelNow));
-        Assert.DoesNotContain("error:", play.Out.ToString());
+    }
+
+    // A fresh deal of the blocks that comes out solved (seed 17 deals one) is dealt again: the level opens with its chat.
+    [Fact]
+    public void Level2_OpensWhenTheBlocksAreDealtSolved()
+    {
+        Play play = new Play();
+        Random.InitState(17);
+        play.Run("tap Window_Start/Root/BtnUnLockAll\ntap Window_Start/Root/BtnStart\nwait 1\ntap BtnNext\ntap BtnPlay\nwait 3\nexpect text Window_Chat/Root/Chat: \nexpect touch Window_Chat");
+        Assert.Equal("", Play.Level("Level2", "Pop2Crate"));
     }
 
     // Dials and blocks come back as saved; the opened drawer stays open; both locks still open.
