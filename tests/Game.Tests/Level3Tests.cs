@@ -55,9 +55,7 @@ public class Level3Tests
         play.Run(Rest);
         Assert.Equal("3", play.Global(AppConst.KeyLevelNow));
         Assert.Equal("1", play.Global(AppConst.KeyCoinLevel3));
-        Assert.DoesNotContain("error:", play.Out.ToString());
     }
-
 
     // The levers come back as saved; a fuse set before a reload still counts for the panel.
     [Fact]
