@@ -142,7 +142,7 @@ public class Start
             + (Math.Abs(z) > 0.05f && Math.Abs(z - 360) > 0.05f ? string.Format(CultureInfo.InvariantCulture, " turned {0:0.#}", z) : "");
     }
 
-    /// <summary>What a player would see: windows, pops, texts, pictures, touch targets, IMGUI, sound.</summary>
+    /// <summary>What a player would see: windows, pops, texts, pictures, touch targets, IMGUI, sound (one-shots since the last look).</summary>
     public string Look()
     {
         StringBuilder sb = new StringBuilder();
@@ -154,7 +154,7 @@ public class Start
         {
             Graphic graphic = g.GetComponent<Graphic>();
             if (graphic == null || !graphic.enabled || graphic.color.a <= 0 || !Shown(g.transform)) continue;
-            if (graphic is Text text && text.text.Length > 0) sb.AppendLine("text " + ShortPath(g.transform) + ": " + text.text.Replace("\n", " "));
+            if (graphic is Text text && text.text.Length > 0) sb.AppendLine("text " + ShortPath(g.transform) + ": " + text.text.Replace("\n", " ") + Where(g.transform));
             if (graphic is Image image && image.sprite != null)
                 sb.AppendLine("image " + ShortPath(g.transform) + ": " + image.sprite.name + Where(g.transform)
                     + (image.fillAmount < 1 ? string.Format(CultureInfo.InvariantCulture, " filled {0:0.##}", image.fillAmount) : ""));
@@ -177,6 +177,9 @@ public class Start
                 if (a.clip != null)
                     sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sound {0}: {1} {2}, volume {3}{4}", g.name, a.clip.name,
                         a.isPlaying ? "playing" : "stopped", a.volume, a.mute ? ", muted" : ""));
+        foreach (var (source, clip, volume) in Host.OneShots)
+            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sound {0}: {1} once, volume {2}", source.name, clip?.name, volume));
+        Host.OneShots.Clear();
         return sb.ToString();
     }
 }

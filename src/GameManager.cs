@@ -36,11 +36,11 @@ public class GameManager : MonoBehaviour
 
         WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
         InitFirstRun();
-        m_IsShake = !GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake, string.Empty).ToBool();
     }
 
     /// <summary>
     /// First run (or after the saves were cleared): the time-limited offer ends a day later and one coin is given.
+    /// The shake setting is read from the save.
     /// </summary>
     public void InitFirstRun()
     {
@@ -50,6 +50,7 @@ public class GameManager : MonoBehaviour
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyTimePurchaseFinish, systemTime.ToString());
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyCoin, "1");
         }
+        m_IsShake = !GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake, string.Empty).ToBool();
     }
 
     IEnumerator WaitForLoadAllAssetBundles()

@@ -25,6 +25,13 @@ public class SoundManager :MonoBehaviour
         m_ASEffect = gameObject.AddComponent<AudioSource>();
         m_ASBGM.loop = true;
         m_ASEffect.playOnAwake = m_ASBGM.playOnAwake = false;
+        InitVolume();
+    }
+
+    /// <summary>
+    /// The volumes as saved (full when nothing is saved).
+    /// </summary>
+    public void InitVolume() {
         m_ASBGM.volume = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, "1").ToFloat();
         m_ASEffect.volume = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, "1").ToFloat();
     }

@@ -212,6 +212,8 @@ public class Window_Start : WindowBase
             bagWindow.m_levelNow = -1;
         }
         GameManager.Instance.InitFirstRun();
+        LanguageManager.Instance.Init();
+        SoundManager.Instance.InitVolume();
         this.OnOpen();
     }
 

@@ -1,8 +1,8 @@
 /*
  * Stand-in for Unity's assets and the engine parts around them. An asset bundle is a folder:
- * LoadAsset reads name.json/.txt as a TextAsset, name.png as a Sprite sized from the PNG header,
+ * LoadAsset reads name.json as a TextAsset, name.png as a Sprite sized from the PNG header,
  * name.wav as an AudioClip and name.prefab as a GameObject template (see Prefab.cs); a missing
- * asset gives null. AudioSource keeps its state without playing sound, Camera maps screen to
+ * asset gives null. AudioSource keeps its state without playing sound (its one-shots are noted in Host.OneShots), Camera maps screen to
  * world one to one, and ScreenCapture writes a blank PNG.
  */
 using System;
@@ -56,7 +56,6 @@ namespace UnityEngine
             Object asset = null;
             if (type == typeof(GameObject) && File.Exists(file + ".prefab")) asset = Prefab.Load(file + ".prefab");
             else if (type == typeof(TextAsset) && File.Exists(file + ".json")) asset = new TextAsset(File.ReadAllText(file + ".json"));
-            else if (type == typeof(TextAsset) && File.Exists(file + ".txt")) asset = new TextAsset(File.ReadAllText(file + ".txt"));
             else if (type == typeof(Sprite) && File.Exists(file + ".png")) asset = Sprite.FromPng(File.ReadAllBytes(file + ".png"));
             else if (type == typeof(AudioClip) && File.Exists(file + ".wav")) asset = AudioClip.FromWav(File.ReadAllBytes(file + ".wav"));
             if (asset != null) asset.name = name;
@@ -115,7 +114,7 @@ namespace UnityEngine
             && (loop || Time.realtimeSinceStartup - m_StartedAt < clip.length);
         public void Play() => m_StartedAt = Time.realtimeSinceStartup;
         public void Stop() => m_StartedAt = -1;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Host.OneShots.Add((this, clip, volume * volumeScale));
     }
 
     public sealed class Camera : Behaviour

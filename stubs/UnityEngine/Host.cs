@@ -25,7 +25,8 @@ namespace UnityEngine
         /// <summary>Raised by Reset, after the scene is gone.</summary>
         public static event Action SceneCleared;
 
-        public static IReadOnlyList<GameObject> Roots => s_Roots;
+        /// <summary>The one-shot sounds played since the start last took them: source, clip and volume.</summary>
+        public static readonly List<(AudioSource source, AudioClip clip, float volume)> OneShots = new List<(AudioSource, AudioClip, float)>();
         internal static void AddRoot(GameObject go) { if (!s_Roots.Contains(go)) s_Roots.Add(go); }
         internal static void RemoveRoot(GameObject go) => s_Roots.Remove(go);
 
@@ -84,6 +85,7 @@ namespace UnityEngine
             s_Roots.Clear();
             s_Coroutines.Clear();
             s_Later.Clear();
+            OneShots.Clear();
             Time.Reset();
             Input.Reset();
             EventSystems.EventSystem.current = new EventSystems.EventSystem();
@@ -145,7 +147,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= c.m_WaitUntil;
                 case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= c.m_WaitUntilReal;
                 case AsyncOperation op: return op.isDone;
-                case Coroutine inner: return inner.m_Done || inner.m_Stopped;
                 default: return true;
             }
         }
@@ -226,7 +227,7 @@ namespace UnityEngine
 
     public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English, French, German, Japanese, Korean, Russian, Unknown }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
@@ -235,7 +236,6 @@ namespace UnityEngine
     public static class Application
     {
         static string s_PersistentDataPath = Path.Combine(AppContext.BaseDirectory, "save");
-        static bool s_RunInBackground;
 
         public static string persistentDataPath
         {
@@ -248,11 +248,7 @@ namespace UnityEngine
             ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         public static event LogCallback logMessageReceived;
 
-        public static bool runInBackground
-        {
-            get => s_RunInBackground;
-            set { s_RunInBackground = value; Debug.Log("Application.runInBackground = " + value); }
-        }
+        public static bool runInBackground { set => Debug.Log("Application.runInBackground = " + value); }
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
 

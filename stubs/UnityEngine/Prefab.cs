@@ -1,10 +1,13 @@
 /*
- * Stand-in for Unity's prefab assets: builds a template GameObject (not in the scene) from the
- * JSON prefab format described in DESIGN.md. An object is { "name", "active", "anchoredPosition",
- * "sizeDelta", "localScale", "rotation" (z degrees), "components", "children" }; a component is
- * { "type": ClassName, field or property: value }. Object fields take a path inside the prefab
- * ("" is the root) or "@bundle/asset"; UnityEvent fields take a list of persistent calls
- * { "target": path, "method": "Component.Method", "arg": value }.
+ * Stand-in for Unity's prefab assets: builds a template GameObject (not in the scene) from a
+ * JSON prefab file (StreamingAssets/prefabs/<Name>.prefab). This is the prefab format: an object is
+ * { "name", "active", "anchoredPosition", "sizeDelta", "localScale", "rotation" (z degrees),
+ * "components", "children" }; a component is { "type": ClassName, field or property: value }.
+ * Values are numbers, booleans, strings, enums by name, [x, y] vectors, [r, g, b, a] colours, JSON
+ * arrays and objects for [Serializable] classes. Object fields take a path inside the prefab
+ * ("" is the root, "Root/BtnNo") or "@bundle/asset" ("@textures/Ch0"); UnityEvent fields (a
+ * Button's onClick, a Slider's onValueChanged, an EventTrigger's entries) take a list of
+ * persistent calls { "target": path, "method": "Component.Method", "arg": value }.
  */
 using System;
 using System.Collections;
@@ -95,7 +98,7 @@ namespace UnityEngine
                 {
                     string[] method = call.GetProperty("method").GetString().Split('.');
                     GameObject go = Find(root, call.GetProperty("target").GetString());
-                    Object target = method[0] == "GameObject" ? go : go.GetComponent(method[0]);
+                    Object target = go.GetComponent(method[0]);
                     if (target == null) throw new InvalidDataException(go.name + " has no " + method[0]);
                     string arg = call.TryGetProperty("arg", out JsonElement a) ? a.GetRawText() : null;
                     ev.m_Calls.Add(new PersistentCall { m_Target = target, m_MethodName = method[1], m_Argument = arg });
@@ -168,22 +171,14 @@ namespace UnityEngine
 
         static Type Resolve(string name)
         {
-            for (int pass = 0; pass < 2; pass++)
+            if (s_Types == null)
             {
-                if (s_Types == null || pass == 1)
-                {
-                    s_Types = new Dictionary<string, Type>();
-                    foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-                    {
-                        Type[] types;
-                        try { types = asm.GetTypes(); }
-                        catch (ReflectionTypeLoadException e) { types = e.Types; }
-                        foreach (Type t in types)
-                            if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) s_Types[t.Name] = t;
-                    }
-                }
-                if (s_Types.TryGetValue(name, out Type found)) return found;
+                s_Types = new Dictionary<string, Type>();
+                foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+                    foreach (Type t in asm.GetTypes())
+                        if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) s_Types[t.Name] = t;
             }
+            if (s_Types.TryGetValue(name, out Type found)) return found;
             throw new InvalidDataException("unknown component type " + name);
         }
     }

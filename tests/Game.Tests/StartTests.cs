@@ -82,9 +82,13 @@ public class StartTests
     {
         Play play = new Play().Run("tap gui:Shot\nexpect! gui: Shot\nwait 0.2\nexpect gui: Shot");
         Assert.Single(Directory.GetFiles(play.Save, "*.png"));
-        play.Run("tap Window_Start/Root/BtnStart\nwait 4\n" + Chat + "tap Level1/Clippers\nwait 1\ntap Window_Bag/Root/BtnSetting\ntap Window_Setting/Root/BtnHome\nwait 3\n");
+        play.Run("tap Window_Start/Root/BtnStart\nwait 4\n" + Chat + "tap Level1/Clippers\nwait 1\ntap Window_Bag/Root/BtnSetting\nslide SliderBGM 0.3\n"
+            + "tap BtnShake\ntap BtnLanguage\ntap Window_Setting/Root/BtnHome\nwait 3\nexpect text Window_Start/Root/BtnStart/Text: タップでスタート");
         GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyCoin, "9");
-        play.Run("tap Window_Start/Root/BtnClear");
+        // Back to a first run: language, volumes and shake as on a fresh save.
+        play.Run("tap Window_Start/Root/BtnClear\nexpect sound GameManager: effect_uiclick once\nexpect text Window_Start/Root/BtnStart/Text: Tap to start\n"
+            + "expect sound GameManager: bgm_game playing, volume 1");
+        Assert.True(GameManager.m_IsShake);
         Assert.Equal(new[] { "GameGlobal" }, Directory.GetFiles(play.Save).Where(f => !f.EndsWith(".png")).Select(Path.GetFileName));
         Assert.Equal("1", play.Global(AppConst.KeyCoin));
         Assert.Equal("", play.Global(AppConst.KeyLevelNow));
