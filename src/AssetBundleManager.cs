@@ -42,11 +42,6 @@ public class AssetBundleManager : MonoBehaviour
 
     //加载资源
     public T LoadAsset<T>(AssetBundleNames assetBundleName, string assetName) where T : Object {
-        AssetBundle assetBundle;
-        if (!m_AssetBundleDic.TryGetValue(assetBundleName, out assetBundle) || assetBundle == null) {
-            Debug.LogError(string.Format("AssetBundle {0} Not Loaded", assetBundleName));
-            return null;
-        }
-        return assetBundle.LoadAsset<T>(assetName);
+        return m_AssetBundleDic[assetBundleName].LoadAsset<T>(assetName);
     }
 }

@@ -34,7 +34,7 @@ public class LevelBase : GameBase
     public virtual void Init(LevelName levelName) {
         m_LevelName = levelName;
         string[] consumes = GameDataManager.GetData(DataFile.Consume, levelName.ToString());
-        m_Consumes = new int[Mathf.Max(0, consumes.Length - 1)];
+        m_Consumes = new int[consumes.Length - 1];
         for (int i = 0; i < m_Consumes.Length; i++) {
             m_Consumes[i] = consumes[i + 1].ToInt();
         }

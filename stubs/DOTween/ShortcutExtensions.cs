@@ -34,11 +34,6 @@ namespace DG.Tweening
             return new Tweener(t, duration, () => { Vector3 s = t.localScale; return f => t.localScale = L3(s, endValue, f); });
         }
 
-        public static Tweener DOScale(this Transform t, float endValue, float duration)
-        {
-            return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
-
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new Tweener(t, duration, () =>

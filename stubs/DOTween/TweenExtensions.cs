@@ -100,11 +100,5 @@ namespace DG.Tweening
         public static int DORestart(this Component target, bool includeDelay = true) { return Each(target, t => t.DoRestart(includeDelay, -1f)); }
         public static int DORewind(this Component target, bool includeDelay = true) { return Each(target, t => t.DoRewind(includeDelay)); }
         public static int DOPause(this Component target) { return Each(target, t => t.Pause()); }
-
-        public static int DOKill(this Material target, bool complete = false) { return Each(target, t => t.DoKill(complete)); }
-        public static int DOComplete(this Material target) { return Each(target, t => t.DoComplete()); }
-        public static int DORestart(this Material target, bool includeDelay = true) { return Each(target, t => t.DoRestart(includeDelay, -1f)); }
-        public static int DORewind(this Material target, bool includeDelay = true) { return Each(target, t => t.DoRewind(includeDelay)); }
-        public static int DOPause(this Material target) { return Each(target, t => t.Pause()); }
     }
 }

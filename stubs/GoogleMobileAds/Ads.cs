@@ -109,7 +109,7 @@ namespace GoogleMobileAds.Api
             Host.Later(() =>
             {
                 if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
-                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coin", Amount = 1 });
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
                 if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
             });
         }

@@ -9,13 +9,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, UserCancelled, Unknown }
+    public enum PurchaseFailureReason { UserCancelled }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+    public enum InitializationFailureReason { }
 
     public class ProductDefinition
     {

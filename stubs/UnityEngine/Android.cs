@@ -23,11 +23,7 @@ namespace UnityEngine
             return default(T);
         }
         public void CallStatic(string methodName, params object[] args) => Log(methodName, args);
-        public T GetStatic<T>(string fieldName)
-        {
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName);
-            return default(T);
-        }
+        public T GetStatic<T>(string fieldName) => (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName);
         public void Dispose() { }
     }
 

@@ -1,7 +1,7 @@
 /*
- * Stand-in for Unity's JsonUtility: reads and writes the serialized fields of plain classes
- * (generic ones too), nested [Serializable] classes, arrays and lists, with
- * ISerializationCallbackReceiver called around it. Objects are made without running a
+ * Stand-in for Unity's JsonUtility: reads the serialized fields of plain classes (generic ones
+ * too), nested [Serializable] classes, arrays and lists, and writes the game's save dictionaries,
+ * with ISerializationCallbackReceiver called around it. Objects are made without running a
  * constructor that takes parameters; empty text gives null.
  */
 using System;
@@ -69,11 +69,8 @@ namespace UnityEngine
 
         static void Write(Utf8JsonWriter w, object value, Type t)
         {
+            // What the game writes: objects of string lists (its save dictionaries).
             if (t == typeof(string)) w.WriteStringValue((string)value ?? "");
-            else if (t == typeof(bool)) w.WriteBooleanValue((bool)value);
-            else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(value));
-            else if (t.IsPrimitive) w.WriteNumberValue(Convert.ToDouble(value));
-            else if (typeof(Object).IsAssignableFrom(t)) w.WriteNullValue();
             else if (Fields.ElementType(t) != null)
             {
                 w.WriteStartArray();
@@ -82,7 +79,6 @@ namespace UnityEngine
             }
             else
             {
-                if (value == null) value = Fields.Create(t);
                 if (value is ISerializationCallbackReceiver r) r.OnBeforeSerialize();
                 w.WriteStartObject();
                 foreach (FieldInfo f in Fields.Serialized(t))

@@ -59,11 +59,6 @@ namespace UnityEngine
         internal static Object Instantiate(Object original)
         {
             if (original is GameObject go) return CloneTree(go);
-            if (original is Component c)
-            {
-                GameObject clone = CloneTree(c.gameObject);
-                return clone.m_Components[c.gameObject.m_Components.IndexOf(c)];
-            }
             throw new ArgumentException("The Object you want to instantiate is null.");
         }
 

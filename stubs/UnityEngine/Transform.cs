@@ -15,7 +15,7 @@ namespace UnityEngine
         internal Vector3 m_LocalScale = Vector3.one;
         internal Quaternion m_LocalRotation = Quaternion.identity;
 
-        public Transform parent { get => m_Parent; set => SetParent(value, true); }
+        public Transform parent => m_Parent;
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
 
@@ -28,7 +28,6 @@ namespace UnityEngine
             else Host.RemoveRoot(gameObject);
             m_Parent = p;
             if (p != null) p.m_Children.Add(this);
-            else if (gameObject.m_InScene) Host.AddRoot(gameObject);
             if (worldPositionStays)
             {
                 position = world;
@@ -71,7 +70,7 @@ namespace UnityEngine
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
             set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
     }
 
@@ -81,7 +80,6 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition { get => m_LocalPosition; set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
 
         // Whether a screen point falls inside this rect: position at the centre, size scaled by
         // this object's and its parents' scale (scaled to nothing, it holds no point).

@@ -19,9 +19,8 @@ namespace UnityEngine.UI
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public virtual Material material { get => m_Material ?? (m_Material = new Material()); set => m_Material = value; }
+        public virtual Material material => m_Material ?? (m_Material = new Material());
         public RectTransform rectTransform => (RectTransform)transform;
-        public virtual void SetNativeSize() { }
 
         // The raycast-target graphics under root (the whole scene when null) that hold the
         // point, front to back: later in drawing order is nearer.
@@ -60,7 +59,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public int fillOrigin { get => m_FillOrigin; set => m_FillOrigin = value; }
 
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (m_Sprite != null) rectTransform.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
         }
@@ -74,8 +73,6 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -87,7 +84,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable) m_OnClick.Invoke();
+            if (isActiveAndEnabled) m_OnClick.Invoke();
         }
     }
 
@@ -95,11 +92,11 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
+        [SerializeField] float m_MinValue = 0, m_MaxValue = 1, m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set => m_MinValue = value; }
-        public float maxValue { get => m_MaxValue; set => m_MaxValue = value; }
+        public float minValue => m_MinValue;
+        public float maxValue => m_MaxValue;
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float value
         {
@@ -121,8 +118,8 @@ namespace UnityEngine.UI
             value = Mathf.Lerp(m_MinValue, m_MaxValue, t);
         }
 
-        public void OnPointerDown(PointerEventData eventData) { if (interactable) SetFromPointer(eventData.position); }
-        public void OnDrag(PointerEventData eventData) { if (interactable) SetFromPointer(eventData.position); }
+        public void OnPointerDown(PointerEventData eventData) => SetFromPointer(eventData.position);
+        public void OnDrag(PointerEventData eventData) => SetFromPointer(eventData.position);
     }
 
     public class ScrollRect : UIBehaviour
