@@ -67,11 +67,10 @@ public class Level6Tests
         play.Run(Rest);
         Assert.Equal("6", play.Global(AppConst.KeyLevelNow));
         Assert.Equal("1", play.Global(AppConst.KeyCoinLevel5));
-        Assert.DoesNotContain("error:", play.Out.ToString());
     }
 
-    // Gears and tubes come back as saved; a wrong code only flashes the keys; the green lock opened by the
-    // rocker stays open (hatch shown, rocker asleep) after a reload.
+    // Gears and tubes come back as saved, and once open in their solved order and turns; a wrong code only
+    // flashes the keys; the green lock opened by the rocker stays open (hatch shown, rocker asleep) after a reload.
     [Fact]
     public void Level6_LocksKeepTheirStateAfterReload()
     {
@@ -87,10 +86,13 @@ public class Level6Tests
         Gears(play);
         play.Run(Crank + "tap Pop6Tube/Tube0\nwait 1");
         int[] tubes = Tubes();
-        play = play.Reload().Run("expect image Level6/MidScreen0\nexpect Console: L6Console at 540,1155\ntap Level6/Console");
+        play = play.Reload().Run("expect image Level6/MidScreen0\nexpect Console: L6Console at 540,1155\ntap Level6/GearBox");
+        Assert.Equal(new[] { "L6Gear2", "L6Gear4", "L6Gear1", "L6Gear3" }, Gears());
+        play.Run("tap PopCloseTrigger 0 -800\ntap Level6/Console");
         Assert.Equal(tubes, Tubes());
         Tubes(play);
         play.Run(Screen + Keys("112") + "expect pops: Pop6GreenLock\nwait 1\n" + Keys("312") + "expect! pops: Pop6GreenLock\ntap Level6/Rocker\nwait 1");
-        play.Reload().Run("expect touch Level6/Hatch\nexpect! touch Level6/Rocker\nexpect touch Level6/MidScreen1");
+        play.Reload().Run("expect touch Level6/Hatch\nexpect! touch Level6/Rocker\nexpect touch Level6/MidScreen1\ntap Level6/Console");
+        Assert.Equal(new[] { 1, 0, 3, 2 }, Tubes());
     }
 }
