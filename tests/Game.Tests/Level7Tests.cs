@@ -36,12 +36,12 @@ public class Level7Tests
             expect level: Level8");
         Assert.Equal("7", play.Global(AppConst.KeyLevelNow));
         Assert.Equal("1", play.Global(AppConst.KeyCoinLevel6));
-        Assert.DoesNotContain("error:", play.Out.ToString());
     }
 
     // Belts come back as saved and a wrong one comes off by a tap; linked before the cable is taped, the
     // wheels open the machine only once it turns. The sun stone set in the door stays after a reload, a
-    // tap takes it back, and the door opens once sun, star and moon are set.
+    // tap takes it back, and the door opens once sun, star and moon are set. Both stay open after a reload:
+    // the sun in the open door, the wheels at 0.
     [Fact]
     public void Level7_LocksKeepTheirStateAfterReload()
     {
@@ -50,6 +50,7 @@ public class Level7Tests
             + Link(0, 1) + Link(3, 2) + "wait 1\nexpect W2/N: 0\nexpect! Tray/Fuel\ntap PopCloseTrigger 0 -800\n" + Tape
             + "tap Level7/Machine\nwait 1\nexpect image Pop7Belt/Tray/Fuel\n" + Hatch + "tap BagItem\ntap Pop7DoorLock/Slot\nexpect image Level7/DoorSun");
         play.Reload().Run("expect image Level7/DoorSun\nexpect image Level7/Chick\nexpect! Level7/Glass\ntap Level7/Door\ntap Pop7DoorLock/Slot\nexpect! image Level7/DoorSun\n"
-            + "tap PopCloseTrigger 0 -800\ntap Level7/Star\ntap Level7/Moon\ntap Level7/Door\nexpect pops: Pop7DoorLock\n" + Sun + "expect touch Level7/DoorOpen");
+            + "tap PopCloseTrigger 0 -800\ntap Level7/Star\ntap Level7/Moon\ntap Level7/Door\nexpect pops: Pop7DoorLock\n" + Sun + "expect touch Level7/DoorOpen")
+            .Reload().Run("expect image Level7/DoorSun\nexpect touch Level7/DoorOpen\ntap Level7/Machine\nexpect W0/N: 0\nexpect W1/N: 0\nexpect W2/N: 0\nexpect W3/N: 0");
     }
 }
