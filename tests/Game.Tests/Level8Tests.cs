@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,6 +25,13 @@ public class Level8Tests
     static string[] Pegs() => Enumerable.Range(0, 3).Select(i => Start.Find("Pop8Door/MainBG/Peg" + i).transform)
         .Select(t => string.Join(";", Enumerable.Range(0, t.childCount).Select(k => t.GetChild(k).name))).ToArray();
     static string Str(string[] s) => string.Join("-", s);
+    // Each weight shows centred on the peg that holds it, 60 high and 10 apart, top one first.
+    static void Stacked()
+    {
+        foreach (var peg in Enumerable.Range(0, 3).Select(i => Start.Find("Pop8Door/MainBG/Peg" + i).transform))
+            for (int k = 0; k < peg.childCount; k++)
+                Assert.Equal((Vector2)peg.position + new Vector2(0, -30 - 70 * k), (Vector2)peg.GetChild(k).position);
+    }
     static string[] Moved(string[] s, int a, int b)
     {
         var n = s.Select(c => c.Split(';', StringSplitOptions.RemoveEmptyEntries).ToList()).ToArray();
@@ -81,11 +89,16 @@ public class Level8Tests
         var (f, t) = new[] { (0, 1), (1, 0), (1, 2), (2, 1) }.First(m => s[m.Item1] != "" && !Solved(Moved(s, m.Item1, m.Item2)));
         play.Run(Drag(f, t));
         Assert.Equal(Str(Moved(s, f, t)), Str(Pegs()));
+        Stacked();
         play = play.Reload().Run("tap Level8/Box\nwait 0.5");
         Assert.Equal(b, Bars());
         Box(play);
-        play.Run("expect touch Pop8WoodenBox/Handle\ntap PopCloseTrigger 0 -800\ntap Level8/Door\nwait 0.5");
+        // The open box shows its bars empty after a reload.
+        play = play.Reload().Run("tap Level8/Box\nexpect touch Pop8WoodenBox/Handle");
+        Assert.Equal(new int[4], Bars());
+        play.Run("tap PopCloseTrigger 0 -800\ntap Level8/Door\nwait 0.5");
         Assert.Equal(Str(Moved(s, f, t)), Str(Pegs()));
+        Stacked();
         Door(play);
         play.Run("expect touch Level8/DoorOpen\nexpect! image Level8/Door:");
     }

@@ -147,7 +147,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.UI
 {
-    /// <summary>Stacks the active children top to bottom, each spacing below the last one's edge.</summary>
+    /// <summary>Stacks the active children top to bottom, each spacing below the last one's edge, centred across.</summary>
     public class VerticalLayoutGroup : UIBehaviour
     {
         public float spacing;
@@ -159,7 +159,7 @@ namespace UnityEngine.UI
             {
                 if (!child.gameObject.activeSelf) continue;
                 RectTransform rt = (RectTransform)child;
-                rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, y - rt.sizeDelta.y / 2);
+                rt.anchoredPosition = new Vector2(0, y - rt.sizeDelta.y / 2);
                 y -= rt.sizeDelta.y + spacing;
             }
         }
