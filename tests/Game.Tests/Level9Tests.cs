@@ -38,7 +38,8 @@ public class Level9Tests
     [Fact]
     public void Level9_TankRestoresAfterReload()
     {
-        // A fish tapped at the wrong angle swims on; one caught and the gear's angle survive a reload.
+        // A fish tapped at the wrong angle swims on; one caught and the gear's angle survive a reload. Opening
+        // slides Gear2 up; after a reload the tank shows it up and the door open.
         Play play = new Play().Run("Level9.txt").Run("tap Pop9Shark/Gear\nwait 0.5");
         int k = (int)Math.Round((360 - Start.Find("Pop9Shark/Gear").transform.eulerAngles.z) / 30) % 12;
         play.Run("tap Pop9Shark/Fish" + (k == 1 ? 1 : 0) + "\nexpect! image Pop9Shark/Fish0/Caught\nexpect! image Pop9Shark/Fish1/Caught");
@@ -46,7 +47,10 @@ public class Level9Tests
         play.Run("tap Pop9Shark/Fish0");
         play = play.Reload().Run("tap Level9/Tank\nexpect image Pop9Shark/Fish0/Caught\nexpect Pop9Shark/Gear at 540,910 turned 330");
         Tank(play);
-        play.Run("expect image Pop9Shark/Gear2\nexpect! touch Pop9Shark/Gear");
+        play.Run("expect image Pop9Shark/Gear2\nexpect! Gear2: L9Gear at 540,1340\nexpect! touch Pop9Shark/Gear\nwait 1\nexpect Gear2: L9Gear at 540,1340");
         Assert.Equal("1", Play.Level("Level9", "StepNow"));
+        play = play.Reload().Run("tap Level9/Tank\nexpect image Pop9Shark/GearUp: L9Gear at 540,1340\nexpect! Gear2").Run("Level9Code.txt");
+        play.Run("tap BagItem\ntap Pop9DoorLock/Slot\n" + Code).Reload().Run("expect image Level9/Exit/Open0: L9Door at 390,610\n"
+            + "expect image Level9/Exit/Open1: L9Door at 690,610\nexpect! Door0\nexpect touch Level9/Exit");
     }
 }
