@@ -15,7 +15,14 @@ public class Level10Tests
     public void Level10_ReloadKeepsGateSerialAndDoorLock()
     {
         Play play = new Play().Run("Level10.txt");
+        // The open serial lock: levers down, their hints out, lamps lit (lever 0 has none of its own).
         play = play.Reload().Run(@"
+            tap Console2
+            expect image Pop10Serial/L2: L10Lamp
+            expect image Pop10Serial/T2/Flash: ItemLight at 740,860 filled 0
+            expect image Pop10Serial/T2/Light
+            expect! image Pop10Serial/T0/Light
+            tap PopCloseTrigger 0 -800
             expect image Level10/Car: L10Car at 705,946
             expect! image Level10/Gate/Gear0
             expect text Level10/Gate/Consoles/Clue1: 2 - 4
