@@ -15,13 +15,14 @@ public class Level10Tests
     public void Level10_ReloadKeepsGateSerialAndDoorLock()
     {
         Play play = new Play().Run("Level10.txt");
-        // The open serial lock: levers down, their hints out, lamps lit (lever 0 has none of its own).
+        // The open serial lock: levers down, hints out, lamps lit, lever 0's own light off (it never lights), nothing to tap.
         play = play.Reload().Run(@"
             tap Console2
             expect image Pop10Serial/L2: L10Lamp
             expect image Pop10Serial/T2/Flash: ItemLight at 740,860 filled 0
             expect image Pop10Serial/T2/Light
             expect! image Pop10Serial/T0/Light
+            expect! touch Pop10Serial/T
             tap PopCloseTrigger 0 -800
             expect image Level10/Car: L10Car at 705,946
             expect! image Level10/Gate/Gear0
