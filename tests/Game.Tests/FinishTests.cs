@@ -19,11 +19,16 @@ public class FinishTests
         return (70 - (z > 180 ? z - 360 : z)) / 140 * 559;
     }
 
+    static Vector2 Size(string name) => Start.Find("Meter/" + name).GetComponent<RectTransform>().sizeDelta;
+
     [Fact]
     public void TimedPressesInTheGreenWinTheGame()
     {
         Play play = OpenFinish(new Play());
         play.Run("tilt 1 1\nexpect image Window_Finish/Root/Main/Target: Diver at 545,1000.5");
+        // The timing bar's left halves mirror the right ones, which the game sizes.
+        Assert.Equal(Size("Yellow0"), Size("Yellow1"));
+        Assert.Equal(Size("Green0"), Size("Green1"));
         bool pressed = false, sawPerfect = false;
         float last = PointerPos();
         for (int frame = 0; frame < 30 * 60 && !Start.Find("Root/Final0").GetComponent<UnityEngine.UI.Image>().enabled; frame++)
