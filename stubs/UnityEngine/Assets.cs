@@ -2,8 +2,8 @@
  * Stand-in for Unity's assets and the engine parts around them. An asset bundle is a folder:
  * LoadAsset reads name.json as a TextAsset, name.png as a Sprite sized from the PNG header,
  * name.wav as an AudioClip and name.prefab as a GameObject template (see Prefab.cs); a missing
- * asset gives null. AudioSource keeps its state without playing sound (its one-shots are noted in Host.OneShots), Camera maps screen to
- * world one to one, and ScreenCapture writes a blank PNG.
+ * asset gives null. AudioSource keeps its state without playing sound and notes its one-shots in
+ * Host.OneShots, Camera maps screen to world one to one, and ScreenCapture writes a blank PNG.
  */
 using System;
 using System.Collections.Generic;
