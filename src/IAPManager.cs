@@ -126,6 +126,9 @@ public class IAPManager : IStoreListener
         CoroutineManager.Instance.DelayTime(20, () => PurchaseFailed(), AppConst.KeyCoPurchase);
         m_Extensions.GetExtension<IAppleExtensions>().RestoreTransactions((result) =>
         {
+            CoroutineManager.Instance.Remove(AppConst.KeyCoPurchase);
+            CoroutineManager.Instance.DelayTime(10, () => AdManager.Instance.m_ReadyPause = true, AppConst.KeyCoADPause);
+            UIRoot.Instance.HideLoading();
             if (result)
             {
                 UIRoot.Instance.ShowTop("Success");
