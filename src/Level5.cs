@@ -17,8 +17,8 @@ public class Level5 : LevelBase
 
         if (LevelManager.Instance.GetOperation(StepName.SetL5Gear).ToBool() && LevelManager.Instance.GetOperation(StepName.SetL5Handle).ToBool())
         {
-            m_DoorTrans[0].anchoredPosition = new Vector2(-110, m_DoorTrans[0].anchoredPosition.y);
-            m_DoorTrans[1].anchoredPosition = new Vector2(200, m_DoorTrans[1].anchoredPosition.y);
+            m_DoorTrans[0].anchoredPosition = new Vector2(-120, m_DoorTrans[0].anchoredPosition.y);
+            m_DoorTrans[1].anchoredPosition = new Vector2(120, m_DoorTrans[1].anchoredPosition.y);
             m_SuccessTrigger.raycastTarget = true;
         }
         base.Init(levelName);

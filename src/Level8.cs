@@ -101,7 +101,7 @@ public class Level8 : LevelBase
             SoundManager.Instance.PlayEffect(SoundName.effect_fire);
             m_Tomato.rectTransform.DOJumpAnchorPos(m_TargetPos[index], 400, 1, 2).OnComplete(() =>
             {
-                if (index < 3)
+                if (index < 2)
                 {
                     for (int i = 0; i < 2; i++)
                         m_GunTriggers[i].raycastTarget = true;

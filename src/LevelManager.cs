@@ -133,6 +133,9 @@ public class LevelManager : MonoBehaviour
         if (m_OpenedPops.Count <= 1) {
             UIRoot.Instance.ShowPops(ShowFG);
         }
+        else {
+            UIRoot.Instance.m_PopFG.enabled = ShowFG;
+        }
         pop.OnOpen();
     }
 
@@ -155,6 +158,10 @@ public class LevelManager : MonoBehaviour
         if (m_OpenedPops.Count <= 1)
         {
             UIRoot.Instance.ShowPops(ShowFG);
+        }
+        else
+        {
+            UIRoot.Instance.m_PopFG.enabled = ShowFG;
         }
         bagPop.OnOpen();
     }

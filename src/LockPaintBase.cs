@@ -81,7 +81,6 @@ public class LockPaintBase : LockBase
         {
             return;
         }
-        SoundManager.Instance.PlayEffect(SoundName.effect_gameclick);
 
         m_MyKey[index] = m_Bag.m_SelectedItem.m_Info.m_ItemName.Remove(0,m_PrefixItemName.Length).ToInt();
         if (m_Bag.m_IsDragItemNow)

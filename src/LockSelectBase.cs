@@ -49,7 +49,7 @@ public class LockSelectBase : LockBase
         if (m_NowIndex >= m_Key.Length)
         {
             StringBuilder tempKey = new StringBuilder();
-            for (int i = 0; i < m_MyKey.Length; i++)
+            for (int i = 0; i < m_NowIndex; i++)
             {
                 tempKey.Append(m_MyKey[i]);
             }

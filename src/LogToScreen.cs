@@ -49,6 +49,11 @@ public class LogToScreen : MonoBehaviour
         windowRect = new Rect(0, 0, Screen.width, Screen.height / 4);
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
+
     // Draw the visual elements:
     void OnGUI()
     {

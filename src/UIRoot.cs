@@ -126,7 +126,7 @@ public class UIRoot : MonoBehaviour
 		else
 		{
 			m_AdScale = n1;
-			m_RealScreenScale = new Vector2(n2, n2);
+			m_RealScreenScale = new Vector2(n1, n1);
 			canvasScaler.matchWidthOrHeight = 1f;
 			float w = m_RealScreenSize.x / (canvasScaler.referenceResolution.x * n1);
 			m_FullScreenScale = new Vector2(w, 1);

@@ -67,7 +67,7 @@ public class Window_Start : WindowBase
         }
         else
         {
-            this.m_FishTrans.localScale = new Vector3(-1f, -1f, 1f);
+            this.m_FishTrans.localScale = new Vector3(-1f, 1f, 1f);
             this.m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
             this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
         }
