@@ -49,10 +49,10 @@ public class WindowTests
             + "tap BtnAD\nexpect text Window_CW/Root/Content: Watch an ad for 1 coin?\ntap Window_CW/Root/BtnYes\nwait 0.2\nexpect text Window_Store/Root/Coin: 122\n"
             + "expect windows: Window_Start, Window_Store, Window_Pause, Window_CW\ntap Window_CW/Root/BtnYes\nexpect! Window_CW\ntap Window_Pause/Root/BtnClose\nexpect! Window_Pause");
         Assert.Equal("1", play.Global(AppConst.KeyFirsetPurchased));
+        Assert.Equal("1", play.Global(AppConst.KeyTimePurchased));
         // A restore that answers takes the loading sign down, and its timer ends with it.
         IAPManager.Instance.RestoreTransaction();
         play.Run("expect image UIRoot/LoadingSign\nwait 0.2\nexpect TopText: Failed\nexpect! LoadingSign\nwait 21\nexpect! Purchase failed");
-        Assert.Equal("1", play.Global(AppConst.KeyTimePurchased));
     }
 
     [Fact]
