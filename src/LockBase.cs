@@ -101,11 +101,11 @@ public abstract class LockBase : BagPopBase
         {
             LevelManager.Instance.ClosePopNow();
         }
-        var item = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        var bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
 
         LevelManager.Instance.SaveOperation(m_OperationName);
-        item.DeleteItem(m_DeleteItemNames);
-        item.GetItem(true, m_GetItemNames);
+        bag.DeleteItem(m_DeleteItemNames);
+        bag.GetItem(true, m_GetItemNames);
         LevelManager.Instance.m_LevelNow.m_StepNow = m_Step;
         LevelManager.Instance.OpenChatOrTop(m_OpenChatID, m_OpenTopID);
 

@@ -76,13 +76,13 @@ public class LockHanoiBase : LockBase
         pointUp.eventID = EventTriggerType.PointerUp;
         pointUp.callback.AddListener((evnet) => MouseUp(evnet as PointerEventData));
 
-        EventTrigger.Entry pagpEntry = new EventTrigger.Entry();
-        pagpEntry.eventID = EventTriggerType.Drag;
-        pagpEntry.callback.AddListener((evnet) => Drag(evnet as PointerEventData));
+        EventTrigger.Entry dragEntry = new EventTrigger.Entry();
+        dragEntry.eventID = EventTriggerType.Drag;
+        dragEntry.callback.AddListener((evnet) => Drag(evnet as PointerEventData));
         EventTrigger trigger = m_RootTrans.gameObject.AddComponent<EventTrigger>();
         trigger.triggers.Add(pointdowm);
         trigger.triggers.Add(pointUp);
-        trigger.triggers.Add(pagpEntry);
+        trigger.triggers.Add(dragEntry);
 
         //初始化数组
         for (int i = 0; i < m_Triggers.Length; i++)

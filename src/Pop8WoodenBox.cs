@@ -21,13 +21,13 @@ public class Pop8WoodenBox : LockBase
     public override void TriggerClick(int index)
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_gameclick);
-        int check = 0;
+        int max = 0;
         for (int i = 0; i < m_MyKey.Length; i++)
         {
-            if (check < m_MyKey[i]) check = m_MyKey[i];
+            if (max < m_MyKey[i]) max = m_MyKey[i];
         }
         // 點到亮的不會隨機
-        if (m_MyKey[index] < check)
+        if (m_MyKey[index] < max)
         {
             for (int i = 0; i < m_MyKey.Length; i++)
             {

@@ -75,17 +75,17 @@ public class Pop9Shark : LockBase
             m_FishFinish[index] = true;
 
             StringBuilder sb = new StringBuilder();
-            bool t = true;
+            bool allFinished = true;
             for (int i = 0; i < m_FishFinish.Length; i++)
             {
                 sb.Append(m_FishFinish[i]);
                 sb.Append(';');
-                t = t & m_FishFinish[i];
+                allFinished = allFinished & m_FishFinish[i];
             }
             sb.Remove(sb.Length - 1, 1);
             LevelManager.Instance.SaveOperation(m_OperationName + "Key2", sb.ToString());
 
-            if (t)
+            if (allFinished)
             {
                 LockOpen();
                 m_Triggers[3].color = Color.white;
