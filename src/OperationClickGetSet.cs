@@ -149,7 +149,7 @@ public class OperationClickGetSet : OperationBase, IPointerClickHandler, IPointe
         int currentIndex = results.FindIndex(0, results.Count,
             (RaycastResult result) =>
             {
-                if (result.gameObject == this.gameObject)
+                if (result.gameObject == gameObject)
                 {
                     return true;
                 }

@@ -29,8 +29,7 @@ public class Pop7Belt : LockBase
         m_RotateTweener = new Tweener[m_Triggers.Length];
         for (int i = 0; i < m_Triggers.Length; i++)
         {
-            int index = i;
-            m_RotateTweener[index] = m_Triggers[index].rectTransform.DORotate(new Vector3(0, 0, -360), 1f, RotateMode.FastBeyond360)
+            m_RotateTweener[i] = m_Triggers[i].rectTransform.DORotate(new Vector3(0, 0, -360), 1f, RotateMode.FastBeyond360)
                 .SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear).Pause();
         }
         base.Init();
