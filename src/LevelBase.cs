@@ -1,7 +1,7 @@
 /*
  * Base of every level. Init reads the hint cost of each step from the Consume table, restores the
  * step reached, moves the level's pops to the pop panel and inits them and every operation in the
- * scene. OnOpen shows the level and refills the bag with its items. Success stores the next level
+ * level. OnOpen shows the level and refills the bag with its items. Success stores the next level
  * as the current one, opens it behind a transition and asks for a rating until one was given.
  */
 using UnityEngine;
