@@ -73,10 +73,10 @@ public class Window_Finish : WindowBase
     public override void Init(WindowName windowName)
     {
         base.Init(windowName);
-        this.m_TextTweener = DOTween.Sequence()
-            .Append(this.m_Text.rectTransform.DOAnchorPosY(275f, 1f, false))
-            .Insert(0f, this.m_Text.rectTransform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack))
-            .Insert(0f, this.m_Text.DOFade(0f, 1f))
+        m_TextTweener = DOTween.Sequence()
+            .Append(m_Text.rectTransform.DOAnchorPosY(275f, 1f, false))
+            .Insert(0f, m_Text.rectTransform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBack))
+            .Insert(0f, m_Text.DOFade(0f, 1f))
             .SetAutoKill(false)
             .Pause();
     }
@@ -84,24 +84,24 @@ public class Window_Finish : WindowBase
     public override void OnOpen()
     {
         base.OnOpen();
-        this.Refresh();
+        Refresh();
     }
 
     public void Refresh()
     {
-        this.m_RotateSpeed = -this.m_RegionSpeed;
-        this.m_PerfectCount = 0;
-        this.m_Value = -1;
-        this.m_SpeedUp = 0f;
-        this.m_RotateValue = 0f;
-        this.m_FinalTime = 0;
-        this.m_BaseSpeedUp = this.m_RegionBaseSpeed;
-        this.m_OxTrans.sizeDelta = new Vector2(50f, 545f);
-        this.m_TargetTrans.anchoredPosition = new Vector2(-15f, 20.5f);
-        this.m_ScreenImage.color = Color.clear;
-        this.m_FinalImages[0].enabled = this.m_FinalImages[1].enabled = false;
-        this.m_FinalText.localScale = Vector3.zero;
-        this.m_FinalImages[0].raycastTarget = true;
+        m_RotateSpeed = -m_RegionSpeed;
+        m_PerfectCount = 0;
+        m_Value = -1;
+        m_SpeedUp = 0f;
+        m_RotateValue = 0f;
+        m_FinalTime = 0;
+        m_BaseSpeedUp = m_RegionBaseSpeed;
+        m_OxTrans.sizeDelta = new Vector2(50f, 545f);
+        m_TargetTrans.anchoredPosition = new Vector2(-15f, 20.5f);
+        m_ScreenImage.color = Color.clear;
+        m_FinalImages[0].enabled = m_FinalImages[1].enabled = false;
+        m_FinalText.localScale = Vector3.zero;
+        m_FinalImages[0].raycastTarget = true;
         int oxTime;
         if (GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelMax, string.Empty).ToInt() >= 10)
         {
@@ -111,12 +111,12 @@ public class Window_Finish : WindowBase
         {
             oxTime = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyOxTime, "70").ToInt();
         }
-        this.RandomPos();
-        this.m_OxTrans.DOSizeDelta(new Vector2(50f, 0f), (float)oxTime, false).OnComplete(delegate
+        RandomPos();
+        m_OxTrans.DOSizeDelta(new Vector2(50f, 0f), (float)oxTime, false).OnComplete(delegate
         {
-            this.Finish();
-            this.m_ScreenImage.DOColor(Color.red, 1f);
-            this.m_ScreenImage.DOColor(Color.black, 1f).SetDelay(0.5f).OnComplete(delegate
+            Finish();
+            m_ScreenImage.DOColor(Color.red, 1f);
+            m_ScreenImage.DOColor(Color.black, 1f).SetDelay(0.5f).OnComplete(delegate
             {
                 WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowGameOver();
             });
@@ -124,79 +124,79 @@ public class Window_Finish : WindowBase
             nextOxTime += 10;
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyOxTime, nextOxTime.ToString());
         });
-        this.m_Finish = false;
+        m_Finish = false;
     }
 
     private void Finish()
     {
-        this.m_Finish = true;
-        this.m_YellowTrans[0].sizeDelta = this.m_GreenTrans[0].sizeDelta = Vector2.zero;
-        this.m_YellowTrans[0].anchoredPosition = this.m_YellowTrans[1].anchoredPosition = this.m_GreenTrans[0].anchoredPosition = this.m_GreenTrans[1].anchoredPosition = Vector2.zero;
-        this.m_RotatePointer.rotation = Quaternion.Euler(0f, 0f, 70f);
+        m_Finish = true;
+        m_YellowTrans[0].sizeDelta = m_GreenTrans[0].sizeDelta = Vector2.zero;
+        m_YellowTrans[0].anchoredPosition = m_YellowTrans[1].anchoredPosition = m_GreenTrans[0].anchoredPosition = m_GreenTrans[1].anchoredPosition = Vector2.zero;
+        m_RotatePointer.rotation = Quaternion.Euler(0f, 0f, 70f);
     }
 
     private void Update()
     {
-        if (this.m_Finish)
+        if (m_Finish)
         {
             return;
         }
-        Vector2 mainPos = this.m_MainTrans.anchoredPosition;
+        Vector2 mainPos = m_MainTrans.anchoredPosition;
         mainPos += (Vector2)Input.acceleration * 20f;
         mainPos.x = Mathf.Clamp(mainPos.x, -81f, 81f);
         mainPos.y = Mathf.Clamp(mainPos.y, -37.5f, 37.5f);
-        this.m_MainTrans.anchoredPosition = mainPos;
-        Vector2 targetPos = this.m_TargetTrans.anchoredPosition;
+        m_MainTrans.anchoredPosition = mainPos;
+        Vector2 targetPos = m_TargetTrans.anchoredPosition;
         float deltaTime = Time.deltaTime;
-        targetPos += new Vector2(0f, deltaTime * this.m_SpeedUp);
-        this.m_TargetTrans.anchoredPosition = targetPos;
-        this.m_SpeedUp -= deltaTime * this.m_SpeedUp;
-        if (this.m_SpeedUp < 0f)
+        targetPos += new Vector2(0f, deltaTime * m_SpeedUp);
+        m_TargetTrans.anchoredPosition = targetPos;
+        m_SpeedUp -= deltaTime * m_SpeedUp;
+        if (m_SpeedUp < 0f)
         {
-            this.m_SpeedUp = 0f;
+            m_SpeedUp = 0f;
         }
-        this.m_Light.color = new Color(1f, 1f, 1f, targetPos.y / 595f);
+        m_Light.color = new Color(1f, 1f, 1f, targetPos.y / 595f);
         if (targetPos.y > 595f)
         {
-            this.m_OxTrans.DOKill(false);
-            this.Finish();
+            m_OxTrans.DOKill(false);
+            Finish();
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelMax, "10");
-            this.m_ScreenImage.DOColor(Color.black, 2f).OnComplete(delegate
+            m_ScreenImage.DOColor(Color.black, 2f).OnComplete(delegate
             {
-                this.m_FinalImages[0].enabled = this.m_FinalImages[1].enabled = true;
-                this.m_ScreenImage.DOColor(Color.clear, 2f);
+                m_FinalImages[0].enabled = m_FinalImages[1].enabled = true;
+                m_ScreenImage.DOColor(Color.clear, 2f);
             });
             return;
         }
-        float step = this.m_RotateSpeed * Time.deltaTime;
-        this.m_RotatePointer.Rotate(new Vector3(0f, 0f, step));
-        this.m_RotateValue += step;
+        float step = m_RotateSpeed * Time.deltaTime;
+        m_RotatePointer.Rotate(new Vector3(0f, 0f, step));
+        m_RotateValue += step;
         float angle;
         float pointerPos;
-        if (this.m_RotateValue < 0f)
+        if (m_RotateValue < 0f)
         {
-            angle = -this.m_RotateValue;
+            angle = -m_RotateValue;
             pointerPos = angle / 140f * 559f;
         }
         else
         {
-            angle = this.m_RotateValue;
+            angle = m_RotateValue;
             pointerPos = (1f - angle / 140f) * 559f;
         }
         int result = -1;
-        if (this.m_Value == -1)
+        if (m_Value == -1)
         {
-            if (this.m_RotateSpeed < 0f)
+            if (m_RotateSpeed < 0f)
             {
-                if (pointerPos > this.m_YellwoStartPos + this.m_YellowWidth)
+                if (pointerPos > m_YellwoStartPos + m_YellowWidth)
                 {
                     result = 0;
                 }
                 else if (Input.GetMouseButton(0))
                 {
-                    if (pointerPos >= this.m_YellwoStartPos)
+                    if (pointerPos >= m_YellwoStartPos)
                     {
-                        if (pointerPos > this.m_GreenStartPos && pointerPos < this.m_GreenStartPos + this.m_GreenWidth)
+                        if (pointerPos > m_GreenStartPos && pointerPos < m_GreenStartPos + m_GreenWidth)
                         {
                             result = 2;
                         }
@@ -211,15 +211,15 @@ public class Window_Finish : WindowBase
                     }
                 }
             }
-            else if (pointerPos < this.m_YellwoStartPos)
+            else if (pointerPos < m_YellwoStartPos)
             {
                 result = 0;
             }
             else if (Input.GetMouseButton(0))
             {
-                if (pointerPos <= this.m_YellwoStartPos + this.m_YellowWidth)
+                if (pointerPos <= m_YellwoStartPos + m_YellowWidth)
                 {
-                    if (pointerPos > this.m_GreenStartPos && pointerPos < this.m_GreenStartPos + this.m_GreenWidth)
+                    if (pointerPos > m_GreenStartPos && pointerPos < m_GreenStartPos + m_GreenWidth)
                     {
                         result = 2;
                     }
@@ -237,68 +237,68 @@ public class Window_Finish : WindowBase
         if (result != -1)
         {
             UIRoot.Instance.ShowClickEffect();
-            SoundManager.Instance.PlayEffect(this.m_SoundName[result]);
-            this.m_Text.color = this.m_TextColor[result];
-            this.m_TextTweener.Restart(true, -1f);
+            SoundManager.Instance.PlayEffect(m_SoundName[result]);
+            m_Text.color = m_TextColor[result];
+            m_TextTweener.Restart(true, -1f);
             if (result == 1)
             {
-                this.m_Text.text = "Great!";
-                if (this.m_SpeedUp < this.m_BaseSpeedUp)
+                m_Text.text = "Great!";
+                if (m_SpeedUp < m_BaseSpeedUp)
                 {
-                    this.m_SpeedUp = this.m_BaseSpeedUp;
+                    m_SpeedUp = m_BaseSpeedUp;
                 }
             }
             else if (result == 2)
             {
-                this.m_PerfectCount++;
-                this.m_Text.text = "Perfect! X" + this.m_PerfectCount;
+                m_PerfectCount++;
+                m_Text.text = "Perfect! X" + m_PerfectCount;
                 SoundManager.Instance.PlayEffect(SoundName.effect_start, 1f);
-                this.m_BaseSpeedUp += this.m_RegionBaseSpeed * this.m_PerfectCount * 0.05f;
-                if (this.m_SpeedUp < this.m_BaseSpeedUp)
+                m_BaseSpeedUp += m_RegionBaseSpeed * m_PerfectCount * 0.05f;
+                if (m_SpeedUp < m_BaseSpeedUp)
                 {
-                    this.m_SpeedUp = this.m_BaseSpeedUp;
+                    m_SpeedUp = m_BaseSpeedUp;
                 }
                 MyUtility.Shake(0);
             }
             else
             {
-                this.m_Text.text = "Miss";
-                this.m_BaseSpeedUp = this.m_RegionBaseSpeed;
+                m_Text.text = "Miss";
+                m_BaseSpeedUp = m_RegionBaseSpeed;
             }
-            this.m_Value = result;
+            m_Value = result;
         }
         if (angle > 140f)
         {
-            this.ChangeDirection();
+            ChangeDirection();
         }
-        this.RandomFish();
+        RandomFish();
     }
 
     private void ChangeDirection()
     {
-        this.m_RotateValue = 0f;
-        float sign = Mathf.Sign(this.m_RotateSpeed);
-        this.m_RotatePointer.rotation = Quaternion.Euler(0f, 0f, sign * 70f);
-        if (this.m_Value == 1)
+        m_RotateValue = 0f;
+        float sign = Mathf.Sign(m_RotateSpeed);
+        m_RotatePointer.rotation = Quaternion.Euler(0f, 0f, sign * 70f);
+        if (m_Value == 1)
         {
-            this.m_RotateSpeed = sign * Mathf.Abs(this.m_RotateSpeed) * -1f;
+            m_RotateSpeed = sign * Mathf.Abs(m_RotateSpeed) * -1f;
         }
-        else if (this.m_Value == 2)
+        else if (m_Value == 2)
         {
-            this.m_RotateSpeed = sign * (Mathf.Abs(this.m_RotateSpeed) + this.m_RegionSpeed * 0.1f) * -1f;
+            m_RotateSpeed = sign * (Mathf.Abs(m_RotateSpeed) + m_RegionSpeed * 0.1f) * -1f;
         }
         else
         {
-            this.m_RotateSpeed = sign * this.m_RegionSpeed * -1f;
-            this.m_PerfectCount = 0;
+            m_RotateSpeed = sign * m_RegionSpeed * -1f;
+            m_PerfectCount = 0;
         }
-        this.m_Value = -1;
-        this.RandomPos();
+        m_Value = -1;
+        RandomPos();
     }
 
     private void RandomFish()
     {
-        if (this.m_FishTweener != null && this.m_FishTweener.IsPlaying())
+        if (m_FishTweener != null && m_FishTweener.IsPlaying())
         {
             return;
         }
@@ -314,45 +314,45 @@ public class Window_Finish : WindowBase
         int direction = Random.Range(0, 2);
         if (direction == 0)
         {
-            this.m_FishTrans.localScale = Vector3.one;
-            this.m_FishTrans.anchoredPosition = new Vector2(950f, array[0]);
-            this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(-950f, array[1]), 3f, false);
+            m_FishTrans.localScale = Vector3.one;
+            m_FishTrans.anchoredPosition = new Vector2(950f, array[0]);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(-950f, array[1]), 3f, false);
         }
         else
         {
-            this.m_FishTrans.localScale = new Vector3(-1f, -1f, 1f);
-            this.m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
-            this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
+            m_FishTrans.localScale = new Vector3(-1f, -1f, 1f);
+            m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
         }
     }
 
     private void RandomPos()
     {
-        this.m_GreenWidth = this.m_RegionChargeWidth;
-        this.m_YellowWidth = this.m_RegionChargeWidth * 2f;
-        this.m_YellwoStartPos = Random.Range(100f, 559f - this.m_YellowWidth - 100f);
-        this.m_YellowTrans[0].sizeDelta = new Vector2(this.m_YellowWidth, 202f);
-        this.m_YellowTrans[0].anchoredPosition = new Vector2(this.m_YellwoStartPos, 0f);
-        this.m_YellowTrans[1].anchoredPosition = new Vector2(-this.m_YellwoStartPos, 0f);
-        this.m_GreenStartPos = this.m_YellwoStartPos + this.m_RegionChargeWidth * 0.5f;
-        this.m_GreenTrans[0].sizeDelta = new Vector2(this.m_RegionChargeWidth, 202f);
-        this.m_GreenTrans[0].anchoredPosition = new Vector2(this.m_GreenStartPos, 0f);
-        this.m_GreenTrans[1].anchoredPosition = new Vector2(-this.m_GreenStartPos, 0f);
+        m_GreenWidth = m_RegionChargeWidth;
+        m_YellowWidth = m_RegionChargeWidth * 2f;
+        m_YellwoStartPos = Random.Range(100f, 559f - m_YellowWidth - 100f);
+        m_YellowTrans[0].sizeDelta = new Vector2(m_YellowWidth, 202f);
+        m_YellowTrans[0].anchoredPosition = new Vector2(m_YellwoStartPos, 0f);
+        m_YellowTrans[1].anchoredPosition = new Vector2(-m_YellwoStartPos, 0f);
+        m_GreenStartPos = m_YellwoStartPos + m_RegionChargeWidth * 0.5f;
+        m_GreenTrans[0].sizeDelta = new Vector2(m_RegionChargeWidth, 202f);
+        m_GreenTrans[0].anchoredPosition = new Vector2(m_GreenStartPos, 0f);
+        m_GreenTrans[1].anchoredPosition = new Vector2(-m_GreenStartPos, 0f);
     }
 
     public void Btn_FinalClick()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        if (this.m_FinalTime == 0)
+        if (m_FinalTime == 0)
         {
             MyUtility.Share("Mr.Unchain - EscapeTheDeepSea", AppConst.LikeUrl);
-            this.m_FinalTime++;
+            m_FinalTime++;
         }
         else
         {
-            this.m_FinalImages[0].raycastTarget = false;
-            this.m_FinalText.localScale = new Vector2(10f, 10f);
-            this.m_FinalText.DOScale(Vector3.one, 0.25f);
+            m_FinalImages[0].raycastTarget = false;
+            m_FinalText.localScale = new Vector2(10f, 10f);
+            m_FinalText.DOScale(Vector3.one, 0.25f);
             CoroutineManager.Instance.DelayTime(2f, delegate
             {
                 Application.OpenURL(AppConst.MoreGameUrl);

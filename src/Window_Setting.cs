@@ -18,28 +18,28 @@ public class Window_Setting : WindowBase
     public override void OnOpen()
     {
         base.OnOpen();
-        this.m_Sliders[0].value = SoundManager.Instance.m_ASBGM.volume;
-        this.m_Sliders[1].value = SoundManager.Instance.m_ASEffect.volume;
+        m_Sliders[0].value = SoundManager.Instance.m_ASBGM.volume;
+        m_Sliders[1].value = SoundManager.Instance.m_ASEffect.volume;
         if (GameManager.m_IsShake)
         {
-            this.m_Shake.sprite = this.m_ShakeSprites[0];
+            m_Shake.sprite = m_ShakeSprites[0];
         }
         else
         {
-            this.m_Shake.sprite = this.m_ShakeSprites[1];
+            m_Shake.sprite = m_ShakeSprites[1];
         }
         if (WindowManager.Instance.GetWindow<Window_Start>(WindowName.Window_Start).gameObject.activeInHierarchy)
         {
-            for (int i = 0; i < this.m_GameShow.Length; i++)
+            for (int i = 0; i < m_GameShow.Length; i++)
             {
-                this.m_GameShow[i].gameObject.SetActive(false);
+                m_GameShow[i].gameObject.SetActive(false);
             }
         }
         else
         {
-            for (int i = 0; i < this.m_GameShow.Length; i++)
+            for (int i = 0; i < m_GameShow.Length; i++)
             {
-                this.m_GameShow[i].gameObject.SetActive(true);
+                m_GameShow[i].gameObject.SetActive(true);
             }
         }
     }
@@ -47,7 +47,7 @@ public class Window_Setting : WindowBase
     public override void Btn_CloseWindow()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        this.OnClose();
+        OnClose();
         AdManager.Instance.ShowInter();
     }
 
@@ -59,7 +59,7 @@ public class Window_Setting : WindowBase
             WindowManager.Instance.CloseWindow(WindowName.Window_Bag);
             WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
         }, true, null);
-        this.OnClose();
+        OnClose();
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
     }
 
@@ -67,20 +67,20 @@ public class Window_Setting : WindowBase
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
         WindowManager.Instance.OpenWindow<Window_Store>(WindowName.Window_Store);
-        this.OnClose();
+        OnClose();
     }
 
     public void Btn_Delete()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowDeleteArtchive(-1);
-        this.OnClose();
+        OnClose();
     }
 
     public void Btn_Language()
     {
         LanguageManager.Instance.ChangeLanguage();
-        this.RefreshLanguage();
+        RefreshLanguage();
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
     }
 
@@ -88,13 +88,13 @@ public class Window_Setting : WindowBase
     {
         if (GameManager.m_IsShake)
         {
-            this.m_Shake.sprite = this.m_ShakeSprites[1];
+            m_Shake.sprite = m_ShakeSprites[1];
             GameManager.m_IsShake = false;
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake, "1");
         }
         else
         {
-            this.m_Shake.sprite = this.m_ShakeSprites[0];
+            m_Shake.sprite = m_ShakeSprites[0];
             GameManager.m_IsShake = true;
             GameDataManager.RemoveSerializeData(AppConst.GameGlobalFile, AppConst.KeyShake);
         }
@@ -105,34 +105,34 @@ public class Window_Setting : WindowBase
     public void Btn_Share()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        this.OnClose();
+        OnClose();
         MyUtility.Share("Mr.Unchain - EscapeTheDeepSea", AppConst.LikeUrl);
     }
 
     private void Update()
     {
-        if (this.m_SliderValueChanged && Input.GetMouseButtonUp(0))
+        if (m_SliderValueChanged && Input.GetMouseButtonUp(0))
         {
-            float num = (float)Math.Round((double)this.m_Sliders[0].value, 1);
-            this.m_Sliders[0].DOValue(num, 0.15f, false);
+            float num = (float)Math.Round((double)m_Sliders[0].value, 1);
+            m_Sliders[0].DOValue(num, 0.15f, false);
             SoundManager.Instance.m_ASBGM.volume = num;
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, num.ToString());
-            num = (float)Math.Round((double)this.m_Sliders[1].value, 1);
-            this.m_Sliders[1].DOValue(num, 0.15f, false);
+            num = (float)Math.Round((double)m_Sliders[1].value, 1);
+            m_Sliders[1].DOValue(num, 0.15f, false);
             SoundManager.Instance.m_ASEffect.volume = num;
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, num.ToString());
-            this.m_SliderValueChanged = false;
+            m_SliderValueChanged = false;
             SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
         }
     }
 
     public void Slider_Sound()
     {
-        this.m_SliderValueChanged = true;
+        m_SliderValueChanged = true;
     }
 
     public void Slider_Effect()
     {
-        this.m_SliderValueChanged = true;
+        m_SliderValueChanged = true;
     }
 }

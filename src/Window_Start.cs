@@ -31,21 +31,21 @@ public class Window_Start : WindowBase
     public override void Init(WindowName windowName)
     {
         base.Init(windowName);
-        this.m_AndroidGos[0].SetActive(false);
-        this.m_AndroidGos[1].SetActive(false);
-        this.m_StartText.DOFade(0f, 2f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear).SetAutoKill(false).Pause();
-        this.m_LevelPanelTweener = this.m_LevelPanelScaleTrans.DOScale(Vector3.one, 0.15f).SetEase(Ease.OutBack).SetAutoKill(false).Pause();
+        m_AndroidGos[0].SetActive(false);
+        m_AndroidGos[1].SetActive(false);
+        m_StartText.DOFade(0f, 2f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear).SetAutoKill(false).Pause();
+        m_LevelPanelTweener = m_LevelPanelScaleTrans.DOScale(Vector3.one, 0.15f).SetEase(Ease.OutBack).SetAutoKill(false).Pause();
         SoundManager.Instance.PlayBGM(SoundName.bgm_game, 1f);
     }
 
     private void Update()
     {
-        this.RandomFish();
+        RandomFish();
     }
 
     private void RandomFish()
     {
-        if (this.m_FishTweener != null && this.m_FishTweener.IsPlaying())
+        if (m_FishTweener != null && m_FishTweener.IsPlaying())
         {
             return;
         }
@@ -61,38 +61,38 @@ public class Window_Start : WindowBase
         int num = Random.Range(0, 2);
         if (num == 0)
         {
-            this.m_FishTrans.localScale = Vector3.one;
-            this.m_FishTrans.anchoredPosition = new Vector2(950f, array[0]);
-            this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(-950f, array[1]), 3f, false);
+            m_FishTrans.localScale = Vector3.one;
+            m_FishTrans.anchoredPosition = new Vector2(950f, array[0]);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(-950f, array[1]), 3f, false);
         }
         else
         {
-            this.m_FishTrans.localScale = new Vector3(-1f, 1f, 1f);
-            this.m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
-            this.m_FishTweener = this.m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
+            m_FishTrans.localScale = new Vector3(-1f, 1f, 1f);
+            m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
         }
     }
 
     public override void OnOpen()
     {
         base.OnOpen();
-        this.m_StartText.DORestart(true);
-        this.m_LevelIndex = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, string.Empty).ToInt();
-        this.m_LevelBG.sprite = this.m_LevelSprites[this.m_LevelIndex];
+        m_StartText.DORestart(true);
+        m_LevelIndex = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, string.Empty).ToInt();
+        m_LevelBG.sprite = m_LevelSprites[m_LevelIndex];
     }
 
     public override void OnClose()
     {
         base.OnClose();
-        this.m_StartText.DOPause();
+        m_StartText.DOPause();
     }
 
     private void OpenLevel(int levelIndex)
     {
         UIRoot.Instance.ShowTransition(delegate
         {
-            this.m_LevelPanel.SetActive(false);
-            this.OnClose();
+            m_LevelPanel.SetActive(false);
+            OnClose();
             WindowManager.Instance.OpenWindow<Window_Bag>(WindowName.Window_Bag);
             LevelManager.Instance.OpenLevel((LevelName)levelIndex, true);
         }, true, delegate
@@ -103,54 +103,54 @@ public class Window_Start : WindowBase
 
     public void Btn_Start()
     {
-        if (Application.internetReachability == NetworkReachability.NotReachable && !this.m_RemindNet)
+        if (Application.internetReachability == NetworkReachability.NotReachable && !m_RemindNet)
         {
             SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
             WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowRemindNet();
-            this.m_RemindNet = true;
+            m_RemindNet = true;
             return;
         }
         if (GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelMax, string.Empty).ToInt() >= 10)
         {
             SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-            this.m_LevelPanelTweener.Restart(true, -1f);
-            this.m_LevelPanel.SetActive(true);
+            m_LevelPanelTweener.Restart(true, -1f);
+            m_LevelPanel.SetActive(true);
             return;
         }
         UIRoot.Instance.m_TransitionBG.raycastTarget = true;
         SoundManager.Instance.PlayEffect(SoundName.effect_start, 1f);
-        this.m_StartText.DORewind(true);
+        m_StartText.DORewind(true);
         int levelNow = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "0").ToInt();
-        this.m_StartText.DOFade(0f, 0.25f).SetLoops(4, LoopType.Yoyo).OnComplete(delegate
+        m_StartText.DOFade(0f, 0.25f).SetLoops(4, LoopType.Yoyo).OnComplete(delegate
         {
-            this.OpenLevel(levelNow);
+            OpenLevel(levelNow);
         });
     }
 
     public void Btn_LevelClick()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, this.m_LevelIndex.ToString());
-        this.OpenLevel(this.m_LevelIndex);
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, m_LevelIndex.ToString());
+        OpenLevel(m_LevelIndex);
     }
 
     public void Btn_CloseLevelPanel()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        this.m_LevelPanel.SetActive(false);
+        m_LevelPanel.SetActive(false);
     }
 
     public void Btn_NextPrev(int value)
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        this.m_LevelIndex = (this.m_LevelIndex + value + 10) % 10;
-        this.m_LevelBG.sprite = this.m_LevelSprites[this.m_LevelIndex];
+        m_LevelIndex = (m_LevelIndex + value + 10) % 10;
+        m_LevelBG.sprite = m_LevelSprites[m_LevelIndex];
     }
 
     public void Btn_Delete()
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
-        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowDeleteArtchive(this.m_LevelIndex);
+        WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowDeleteArtchive(m_LevelIndex);
     }
 
     public void Btn_Like()
@@ -214,7 +214,7 @@ public class Window_Start : WindowBase
         GameManager.Instance.InitFirstRun();
         LanguageManager.Instance.Init();
         SoundManager.Instance.InitVolume();
-        this.OnOpen();
+        OnOpen();
     }
 
     public void Btn_OpenConsolo()
