@@ -112,7 +112,7 @@ public class Window_Finish : WindowBase
             oxTime = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyOxTime, "70").ToInt();
         }
         RandomPos();
-        m_OxTrans.DOSizeDelta(new Vector2(50f, 0f), (float)oxTime, false).OnComplete(delegate
+        m_OxTrans.DOSizeDelta(new Vector2(50f, 0f), oxTime, false).OnComplete(delegate
         {
             Finish();
             m_ScreenImage.DOColor(Color.red, 1f);
@@ -308,8 +308,8 @@ public class Window_Finish : WindowBase
         }
         float[] array = new float[]
         {
-            (float)Random.Range(0, 850),
-            (float)Random.Range(0, 850)
+            Random.Range(0, 850),
+            Random.Range(0, 850)
         };
         int direction = Random.Range(0, 2);
         if (direction == 0)
@@ -322,7 +322,7 @@ public class Window_Finish : WindowBase
         {
             m_FishTrans.localScale = new Vector3(-1f, -1f, 1f);
             m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
-            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), Random.Range(3, 6), false);
         }
     }
 

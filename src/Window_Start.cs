@@ -55,8 +55,8 @@ public class Window_Start : WindowBase
         }
         float[] array = new float[]
         {
-            (float)Random.Range(0, 850),
-            (float)Random.Range(0, 850)
+            Random.Range(0, 850),
+            Random.Range(0, 850)
         };
         int num = Random.Range(0, 2);
         if (num == 0)
@@ -69,7 +69,7 @@ public class Window_Start : WindowBase
         {
             m_FishTrans.localScale = new Vector3(-1f, 1f, 1f);
             m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
-            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), (float)Random.Range(3, 6), false);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), Random.Range(3, 6), false);
         }
     }
 
