@@ -306,7 +306,7 @@ public class Window_Finish : WindowBase
         {
             return;
         }
-        float[] array = new float[]
+        float[] posY = new float[]
         {
             Random.Range(0, 850),
             Random.Range(0, 850)
@@ -315,14 +315,14 @@ public class Window_Finish : WindowBase
         if (direction == 0)
         {
             m_FishTrans.localScale = Vector3.one;
-            m_FishTrans.anchoredPosition = new Vector2(950f, array[0]);
-            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(-950f, array[1]), 3f, false);
+            m_FishTrans.anchoredPosition = new Vector2(950f, posY[0]);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(-950f, posY[1]), 3f, false);
         }
         else
         {
             m_FishTrans.localScale = new Vector3(-1f, -1f, 1f);
-            m_FishTrans.anchoredPosition = new Vector2(-950f, array[0]);
-            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, array[1]), Random.Range(3, 6), false);
+            m_FishTrans.anchoredPosition = new Vector2(-950f, posY[0]);
+            m_FishTweener = m_FishTrans.DOAnchorPos(new Vector2(950f, posY[1]), Random.Range(3, 6), false);
         }
     }
 

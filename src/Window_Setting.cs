@@ -113,14 +113,14 @@ public class Window_Setting : WindowBase
     {
         if (m_SliderValueChanged && Input.GetMouseButtonUp(0))
         {
-            float num = (float)Math.Round(m_Sliders[0].value, 1);
-            m_Sliders[0].DOValue(num, 0.15f, false);
-            SoundManager.Instance.m_ASBGM.volume = num;
-            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, num.ToString());
-            num = (float)Math.Round(m_Sliders[1].value, 1);
-            m_Sliders[1].DOValue(num, 0.15f, false);
-            SoundManager.Instance.m_ASEffect.volume = num;
-            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, num.ToString());
+            float volume = (float)Math.Round(m_Sliders[0].value, 1);
+            m_Sliders[0].DOValue(volume, 0.15f, false);
+            SoundManager.Instance.m_ASBGM.volume = volume;
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, volume.ToString());
+            volume = (float)Math.Round(m_Sliders[1].value, 1);
+            m_Sliders[1].DOValue(volume, 0.15f, false);
+            SoundManager.Instance.m_ASEffect.volume = volume;
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, volume.ToString());
             m_SliderValueChanged = false;
             SoundManager.Instance.PlayEffect(SoundName.effect_uiclick, 1f);
         }
