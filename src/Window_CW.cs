@@ -83,9 +83,9 @@ public class Window_CW : WindowBase
             AdManager.Instance.m_ReadyPause = false;
             CoroutineManager.Instance.DelayTime(10, () => { AdManager.Instance.m_ReadyPause = true; }, AppConst.KeyCoADPause);
 
-            int coin = 1;
+            int delay = 1;
             Application.OpenURL(AppConst.LikeUrl);
-            CoroutineManager.Instance.DelayTime(coin, () =>
+            CoroutineManager.Instance.DelayTime(delay, () =>
             {
                 var coinNow = 1;
                 WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowGetCoin(coinNow);
