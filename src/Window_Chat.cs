@@ -146,7 +146,7 @@ public class Window_Chat : WindowBase
             m_ChatText.text = string.Empty;
             var languageText = LanguageManager.Instance.GetLanguage(m_LanguageID[m_NowIndex]);
            
-            var tweener = m_ChatText.DOText(languageText, 0.04f * languageText.Length)
+            m_ChatText.DOText(languageText, 0.04f * languageText.Length)
                       .SetEase(Ease.Linear)
                       .OnComplete(() =>
                       {
