@@ -149,7 +149,7 @@ public class UIRoot : MonoBehaviour
 	public void ShowTransition(Action finishCallBack = null, bool autoBack = false, Action backfinishCallBack = null)
 	{
 		SoundManager.Instance.PlayEffect(SoundName.effect_transation);
-		// Blocks clicks during the fade. Only HideTransition clears this, when its fade completes.
+		// Blocks clicks during the fade. HideTransition clears this when its fade completes.
 		m_TransitionBG.raycastTarget = true;
 		// With autoBack, the fade reverses as soon as it finishes, and backfinishCallBack runs
 		// after that.
