@@ -46,8 +46,8 @@ public class Window_Tip : WindowBase
 
         texName = string.Format("Level{0}Tip{1}", levelIndex, stepIndex);
 
-        // No hint is unlocked, so the prompt gets the current step's key, its cost and a callback
-        // that shows the hint once that window calls it.
+        // No hint up to the player's step is unlocked, so the prompt gets the current step's key,
+        // its cost and a callback that shows the hint once that window calls it.
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowUseCoin(
             texName,
             LevelManager.Instance.m_LevelNow.m_Consumes[stepIndex],
