@@ -43,7 +43,7 @@ public class LockHanoiBase : LockBase
     /// </summary>
     private float[] m_SizeX;
 
-    int m_SelectIdnex = -1;//选择的索引
+    int m_SelectIndex = -1;//选择的索引
 
     int m_LastRootIndex = -1;//原始的锁索引
 
@@ -68,19 +68,19 @@ public class LockHanoiBase : LockBase
         //获取 根节点
         m_RootTrans = transform.Find("MainBG").GetComponent<RectTransform>();
         //加入 三个事件
-        EventTrigger.Entry pointdowm = new EventTrigger.Entry();
-        pointdowm.eventID = EventTriggerType.PointerDown;
-        pointdowm.callback.AddListener((evnet) => MouseDown(evnet as PointerEventData));
+        EventTrigger.Entry pointDown = new EventTrigger.Entry();
+        pointDown.eventID = EventTriggerType.PointerDown;
+        pointDown.callback.AddListener((eventData) => MouseDown(eventData as PointerEventData));
 
         EventTrigger.Entry pointUp = new EventTrigger.Entry();
         pointUp.eventID = EventTriggerType.PointerUp;
-        pointUp.callback.AddListener((evnet) => MouseUp(evnet as PointerEventData));
+        pointUp.callback.AddListener((eventData) => MouseUp(eventData as PointerEventData));
 
         EventTrigger.Entry dragEntry = new EventTrigger.Entry();
         dragEntry.eventID = EventTriggerType.Drag;
-        dragEntry.callback.AddListener((evnet) => Drag(evnet as PointerEventData));
+        dragEntry.callback.AddListener((eventData) => Drag(eventData as PointerEventData));
         EventTrigger trigger = m_RootTrans.gameObject.AddComponent<EventTrigger>();
-        trigger.triggers.Add(pointdowm);
+        trigger.triggers.Add(pointDown);
         trigger.triggers.Add(pointUp);
         trigger.triggers.Add(dragEntry);
 
@@ -164,12 +164,12 @@ public class LockHanoiBase : LockBase
     /// </summary>
     public virtual void Drag(PointerEventData eventData)
     {
-        if (m_SelectIdnex == -1)
+        if (m_SelectIndex == -1)
         {
             return;
         }
         //设置坐标位置
-        m_ItemTrans[m_SelectIdnex].position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        m_ItemTrans[m_SelectIndex].position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
 
     /// <summary>
@@ -191,12 +191,12 @@ public class LockHanoiBase : LockBase
         }
 
         //获取到自身的  哪个的key
-        m_SelectIdnex = m_MyKey[index][0];
+        m_SelectIndex = m_MyKey[index][0];
         m_LastRootIndex = index;
         m_MyKey[index].RemoveAt(0);
         //设置自身为第一个
-        m_ItemTrans[m_SelectIdnex].SetParent(transform);
-        m_ItemTrans[m_SelectIdnex].position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        m_ItemTrans[m_SelectIndex].SetParent(transform);
+        m_ItemTrans[m_SelectIndex].position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
     /// <summary>
     /// 抬起事件
@@ -204,7 +204,7 @@ public class LockHanoiBase : LockBase
     /// <param name="eventData"></param>
     public virtual void MouseUp(PointerEventData eventData)
     {
-        if (m_SelectIdnex == -1)
+        if (m_SelectIndex == -1)
         {
             return;
         }
@@ -222,10 +222,10 @@ public class LockHanoiBase : LockBase
             index = m_LastRootIndex;//没有则设置会原来
         }
         //将 自身 插入该块
-        m_ItemTrans[m_SelectIdnex].SetParent(m_ItemRoot[index]);
-        m_ItemTrans[m_SelectIdnex].SetAsFirstSibling();
-        m_MyKey[index].Insert(0, m_SelectIdnex);
-        m_SelectIdnex = -1;
+        m_ItemTrans[m_SelectIndex].SetParent(m_ItemRoot[index]);
+        m_ItemTrans[m_SelectIndex].SetAsFirstSibling();
+        m_MyKey[index].Insert(0, m_SelectIndex);
+        m_SelectIndex = -1;
 
 
         int[] total = new int[3];

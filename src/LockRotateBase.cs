@@ -62,7 +62,7 @@ public class LockRotateBase : LockBase
         SoundManager.Instance.PlayEffect(SoundName.effect_gameclick);
         //1按照区域值旋转
         m_MyKey[index] = ++m_MyKey[index] % m_MaxLength;
-        Tweener tempTwener = m_ContentTrans[index].DORotate(new Vector3(0, 0, m_RegionRotate + m_MyKey[index] * m_Space), 0.15f, RotateMode.Fast);
+        Tweener tempTweener = m_ContentTrans[index].DORotate(new Vector3(0, 0, m_RegionRotate + m_MyKey[index] * m_Space), 0.15f, RotateMode.Fast);
 
         //2 比较
         string tempKey = SaveKey( m_MyKey);
@@ -75,7 +75,7 @@ public class LockRotateBase : LockBase
             //1屏蔽按键响应
             UIRoot.Instance.m_TransitionBG.raycastTarget = true;
         //2延时后开锁
-        tempTwener.OnComplete(delegate
+        tempTweener.OnComplete(delegate
         {
             UIRoot.Instance.m_TransitionBG.raycastTarget = false;
             LockOpen();

@@ -67,7 +67,7 @@ public class LockSudokuBase : LockBase
     /// </summary>
     [SerializeField]
     public float m_Space;
-    private int[,] m_BoradInfo;
+    private int[,] m_BoardInfo;
 
     private Color[] m_TextColors;
     [SerializeField]
@@ -88,7 +88,7 @@ public class LockSudokuBase : LockBase
     public override void CloseInit()
     {
         m_ItemRoot = m_ItemTrans[0].parent.GetComponent<RectTransform>();
-        m_BoradInfo = new int[m_RowKeys.Length, m_ColKeys.Length];
+        m_BoardInfo = new int[m_RowKeys.Length, m_ColKeys.Length];
         m_TextColors = new Color[] { Color.white, Color.black};
 
         string tempStrData = LevelManager.Instance.GetOperation(m_OperationName+ "Key"); 
@@ -103,7 +103,7 @@ public class LockSudokuBase : LockBase
                 {
                     randRow = UnityEngine.Random.Range(0, m_RowKeys.Length);
                     randCol = UnityEngine.Random.Range(0, m_ColKeys.Length);
-                } while (!ChrageSet(i, randRow, randCol));//检查位置 
+                } while (!ChargeSet(i, randRow, randCol));//检查位置 
                 m_ItemInfos[i].m_Row = randRow;
                 m_ItemInfos[i].m_Col = randCol;
                 m_ItemTrans[i].anchoredPosition = new Vector2(m_ItemInfos[i].m_Col * m_Space, m_ItemInfos[i].m_Row * m_Space);
@@ -114,7 +114,7 @@ public class LockSudokuBase : LockBase
                     {
                         if (m_ItemInfos[i].m_Rows[j].m_Cols[k] != 0)
                         {
-                            m_BoradInfo[m_ItemInfos[i].m_Row + j, m_ItemInfos[i].m_Col + k] = i + 1;
+                            m_BoardInfo[m_ItemInfos[i].m_Row + j, m_ItemInfos[i].m_Col + k] = i + 1;
                         }
                     }
                 }
@@ -144,7 +144,7 @@ public class LockSudokuBase : LockBase
                     {
                         if (m_ItemInfos[i].m_Rows[j].m_Cols[k] != 0)
                         {
-                            m_BoradInfo[m_ItemInfos[i].m_Row + j, m_ItemInfos[i].m_Col + k] = i + 1;
+                            m_BoardInfo[m_ItemInfos[i].m_Row + j, m_ItemInfos[i].m_Col + k] = i + 1;
                         }
                     }
                 }
@@ -180,9 +180,9 @@ public class LockSudokuBase : LockBase
                         }
 
                         //判断 是否
-                        if (m_BoradInfo[posRow, posCol] >= 1)
+                        if (m_BoardInfo[posRow, posCol] >= 1)
                         {
-                            m_SelectIndex = m_BoradInfo[posRow, posCol] - 1;
+                            m_SelectIndex = m_BoardInfo[posRow, posCol] - 1;
                             m_ItemTrans[m_SelectIndex].GetComponent<Image>().color = Color.grey;
                             m_ItemTrans[m_SelectIndex].SetAsLastSibling();
 
@@ -193,7 +193,7 @@ public class LockSudokuBase : LockBase
                                 {
                                     if (m_ItemInfos[m_SelectIndex].m_Rows[posRow].m_Cols[posCol] > 0)
                                     {
-                                        m_BoradInfo[m_ItemInfos[m_SelectIndex].m_Row + posRow, m_ItemInfos[m_SelectIndex].m_Col + posCol] = 0;
+                                        m_BoardInfo[m_ItemInfos[m_SelectIndex].m_Row + posRow, m_ItemInfos[m_SelectIndex].m_Col + posCol] = 0;
                                     }
                                 }
                             }
@@ -214,7 +214,7 @@ public class LockSudokuBase : LockBase
                     int posRow = (int)(pos.y / m_Space);
                     int posCol = (int)(pos.x / m_Space);
                     //两个坐标信息
-                    if (posRow >= 0 && posCol >= 0 && ChrageSet(m_SelectIndex, posRow, posCol))
+                    if (posRow >= 0 && posCol >= 0 && ChargeSet(m_SelectIndex, posRow, posCol))
                     {
                             m_ItemInfos[m_SelectIndex].m_Row = posRow;
                             m_ItemInfos[m_SelectIndex].m_Col = posCol;
@@ -239,7 +239,7 @@ public class LockSudokuBase : LockBase
                             {
                                 if (m_ItemInfos[m_SelectIndex].m_Rows[posRow].m_Cols[posCol] != 0)
                                 {
-                                    m_BoradInfo[m_ItemInfos[m_SelectIndex].m_Row + posRow, m_ItemInfos[m_SelectIndex].m_Col + posCol] = m_SelectIndex + 1;
+                                    m_BoardInfo[m_ItemInfos[m_SelectIndex].m_Row + posRow, m_ItemInfos[m_SelectIndex].m_Col + posCol] = m_SelectIndex + 1;
                                 }
                             }
                         }
@@ -281,7 +281,7 @@ public class LockSudokuBase : LockBase
             tempColKeys[i] = m_ColKeys[i];
             for (int j = 0; j < m_RowKeys.Length; j++)
             {
-                if (m_BoradInfo[j, i] > 0)
+                if (m_BoardInfo[j, i] > 0)
                 {
                     tempColKeys[i]--;
                 }
@@ -292,7 +292,7 @@ public class LockSudokuBase : LockBase
             tempRowKeys[i] = m_RowKeys[i];
             for (int j = 0; j < m_ColKeys.Length; j++)
             {
-                if (m_BoradInfo[i, j] > 0)
+                if (m_BoardInfo[i, j] > 0)
                 {
                     tempRowKeys[i]--;
                 }
@@ -330,7 +330,7 @@ public class LockSudokuBase : LockBase
         }
         return isSuccess;
     }
-    private bool ChrageSet(int index, int row, int col)
+    private bool ChargeSet(int index, int row, int col)
     {
         //对应块符合 范围
         for (int j = 0; j < m_ItemInfos[index].m_Rows.Length; j++)
@@ -348,7 +348,7 @@ public class LockSudokuBase : LockBase
                         return false;
                     }
 
-                    if (m_BoradInfo[row, col + k] > 0)
+                    if (m_BoardInfo[row, col + k] > 0)
                     {
                         return false;
                     }
