@@ -17,16 +17,16 @@ public class WindowManager : MonoBehaviour
     public void Init() { }
 
     //打开窗口
-    public T OpenWindow<T>(WindowName widnowName) where T : WindowBase
+    public T OpenWindow<T>(WindowName windowName) where T : WindowBase
     {
         WindowBase windowBase;
-        if (!m_WindowDic.TryGetValue(widnowName,out windowBase))
+        if (!m_WindowDic.TryGetValue(windowName,out windowBase))
         {
-            GameObject go = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, widnowName.ToString());
+            GameObject go = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, windowName.ToString());
             windowBase = Instantiate(go).GetComponent<WindowBase>();
             windowBase.transform.SetParent(UIRoot.Instance.m_WindowPanels[(int)windowBase.m_Depth], false);
-            m_WindowDic.Add(widnowName,windowBase);
-            windowBase.Init(widnowName);
+            m_WindowDic.Add(windowName,windowBase);
+            windowBase.Init(windowName);
         }
         windowBase.OnOpen();
         return (T)windowBase;

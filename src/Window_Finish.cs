@@ -42,7 +42,7 @@ public class Window_Finish : WindowBase
 
     private float m_RotateValue;
 
-    private float m_YellwoStartPos;
+    private float m_YellowStartPos;
 
     private float m_YellowWidth;
 
@@ -188,13 +188,13 @@ public class Window_Finish : WindowBase
         {
             if (m_RotateSpeed < 0f)
             {
-                if (pointerPos > m_YellwoStartPos + m_YellowWidth)
+                if (pointerPos > m_YellowStartPos + m_YellowWidth)
                 {
                     result = 0;
                 }
                 else if (Input.GetMouseButton(0))
                 {
-                    if (pointerPos >= m_YellwoStartPos)
+                    if (pointerPos >= m_YellowStartPos)
                     {
                         if (pointerPos > m_GreenStartPos && pointerPos < m_GreenStartPos + m_GreenWidth)
                         {
@@ -211,13 +211,13 @@ public class Window_Finish : WindowBase
                     }
                 }
             }
-            else if (pointerPos < m_YellwoStartPos)
+            else if (pointerPos < m_YellowStartPos)
             {
                 result = 0;
             }
             else if (Input.GetMouseButton(0))
             {
-                if (pointerPos <= m_YellwoStartPos + m_YellowWidth)
+                if (pointerPos <= m_YellowStartPos + m_YellowWidth)
                 {
                     if (pointerPos > m_GreenStartPos && pointerPos < m_GreenStartPos + m_GreenWidth)
                     {
@@ -330,11 +330,11 @@ public class Window_Finish : WindowBase
     {
         m_GreenWidth = m_RegionChargeWidth;
         m_YellowWidth = m_RegionChargeWidth * 2f;
-        m_YellwoStartPos = Random.Range(100f, 559f - m_YellowWidth - 100f);
+        m_YellowStartPos = Random.Range(100f, 559f - m_YellowWidth - 100f);
         m_YellowTrans[0].sizeDelta = new Vector2(m_YellowWidth, 202f);
-        m_YellowTrans[0].anchoredPosition = new Vector2(m_YellwoStartPos, 0f);
-        m_YellowTrans[1].anchoredPosition = new Vector2(-m_YellwoStartPos, 0f);
-        m_GreenStartPos = m_YellwoStartPos + m_RegionChargeWidth * 0.5f;
+        m_YellowTrans[0].anchoredPosition = new Vector2(m_YellowStartPos, 0f);
+        m_YellowTrans[1].anchoredPosition = new Vector2(-m_YellowStartPos, 0f);
+        m_GreenStartPos = m_YellowStartPos + m_RegionChargeWidth * 0.5f;
         m_GreenTrans[0].sizeDelta = new Vector2(m_RegionChargeWidth, 202f);
         m_GreenTrans[0].anchoredPosition = new Vector2(m_GreenStartPos, 0f);
         m_GreenTrans[1].anchoredPosition = new Vector2(-m_GreenStartPos, 0f);

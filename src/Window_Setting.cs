@@ -32,14 +32,14 @@ public class Window_Setting : WindowBase
         {
             for (int i = 0; i < m_GameShow.Length; i++)
             {
-                m_GameShow[i].gameObject.SetActive(false);
+                m_GameShow[i].SetActive(false);
             }
         }
         else
         {
             for (int i = 0; i < m_GameShow.Length; i++)
             {
-                m_GameShow[i].gameObject.SetActive(true);
+                m_GameShow[i].SetActive(true);
             }
         }
     }
