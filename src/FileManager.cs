@@ -38,9 +38,9 @@ public class FileManager
         {
             using (FileStream fs1 = File.Open(path, FileMode.Open, FileAccess.Read))
             {
-                using (StreamReader sw = new StreamReader(fs1, Encoding.UTF8))
+                using (StreamReader sr = new StreamReader(fs1, Encoding.UTF8))
                 {
-                    txt = sw.ReadToEnd();
+                    txt = sr.ReadToEnd();
                 }
             }
         }

@@ -131,7 +131,7 @@ public class SerializationList<T>
 
     public List<T> ToList()
     {
-        return this.target;
+        return target;
     }
 }
 
