@@ -1,5 +1,5 @@
 /*
- * Keeps the SDK version as a single public static string that other code reads.
+ * Keeps the SDK version as a single public static string.
  */
 namespace Together
 {
