@@ -84,7 +84,7 @@ public static class GameDataManager
     }
 
     /// <summary>
-    /// 保存序列化数据
+    /// 删除序列化数据
     /// </summary>
     /// <param name="key"></param>
     public static void RemoveSerializeData(string fileName, string key)
