@@ -1,6 +1,6 @@
 using Xunit;
 
-// The rules the jobs rest on: stored values.
+// Stored values: text read back from a save converts to a number without throwing.
 public class RuleTests
 {
     [Fact]
