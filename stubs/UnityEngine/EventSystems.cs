@@ -74,8 +74,7 @@ namespace UnityEngine.EventSystems
                 if (Handles<T>(c))
                 {
                     handled = true;
-                    Component handler = c;
-                    Host.Guard(() => functor((T)(object)handler, eventData));
+                    Host.Guard(() => functor((T)(object)c, eventData));
                 }
             return handled;
         }

@@ -242,8 +242,7 @@ namespace UnityEngine
         internal static MethodInfo Find(Type type, string name, object value)
         {
             int want = value == null ? 0 : 1;
-            MethodInfo m = Find(type, name, want);
-            return m ?? Find(type, name, 1 - want);
+            return Find(type, name, want) ?? Find(type, name, 1 - want);
         }
 
         internal static MethodInfo Find(Type type, string name, int paramCount)
