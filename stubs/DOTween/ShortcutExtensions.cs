@@ -9,15 +9,15 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        static float L(float a, float b, float f) { return a + (b - a) * f; }
-        static float S(float v, bool snap) { return snap ? MathF.Round(v) : v; }
-        static Vector2 L2(Vector2 a, Vector2 b, float f, bool snap)
+        static float Lerp(float a, float b, float f) { return a + (b - a) * f; }
+        static float Snap(float v, bool snap) { return snap ? MathF.Round(v) : v; }
+        static Vector2 Lerp(Vector2 a, Vector2 b, float f, bool snap)
         {
-            return new Vector2(S(L(a.x, b.x, f), snap), S(L(a.y, b.y, f), snap));
+            return new Vector2(Snap(Lerp(a.x, b.x, f), snap), Snap(Lerp(a.y, b.y, f), snap));
         }
-        static Vector3 L3(Vector3 a, Vector3 b, float f, bool snap = false)
+        static Vector3 Lerp(Vector3 a, Vector3 b, float f, bool snap = false)
         {
-            return new Vector3(S(L(a.x, b.x, f), snap), S(L(a.y, b.y, f), snap), S(L(a.z, b.z, f), snap));
+            return new Vector3(Snap(Lerp(a.x, b.x, f), snap), Snap(Lerp(a.y, b.y, f), snap), Snap(Lerp(a.z, b.z, f), snap));
         }
         static float WrapDelta(float from, float to)
         {
@@ -31,7 +31,7 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
-            return new Tweener(t, duration, () => { Vector3 s = t.localScale; return f => t.localScale = L3(s, endValue, f); });
+            return new Tweener(t, duration, () => { Vector3 s = t.localScale; return f => t.localScale = Lerp(s, endValue, f); });
         }
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -48,7 +48,7 @@ namespace DG.Tweening
 
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
-            return new Tweener(t, duration, () => { Vector3 s = t.position; return f => t.position = L3(s, endValue, f, snapping); });
+            return new Tweener(t, duration, () => { Vector3 s = t.position; return f => t.position = Lerp(s, endValue, f, snapping); });
         }
 
         public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
@@ -67,7 +67,7 @@ namespace DG.Tweening
                 {
                     float x = Math.Clamp(f, 0f, 1f) * n;
                     int i = Math.Min((int)x, n - 1);
-                    t.localScale = s + L3(pts[i], pts[i + 1], x - i);
+                    t.localScale = s + Lerp(pts[i], pts[i + 1], x - i);
                 };
             }).SetEase(Ease.Linear);
         }
@@ -76,7 +76,7 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
         {
-            return new Tweener(t, duration, () => { Vector2 s = t.anchoredPosition; return f => t.anchoredPosition = L2(s, endValue, f, snapping); });
+            return new Tweener(t, duration, () => { Vector2 s = t.anchoredPosition; return f => t.anchoredPosition = Lerp(s, endValue, f, snapping); });
         }
 
         public static Tweener DOAnchorPosX(this RectTransform t, float endValue, float duration, bool snapping = false)
@@ -84,7 +84,7 @@ namespace DG.Tweening
             return new Tweener(t, duration, () =>
             {
                 float s = t.anchoredPosition.x;
-                return f => t.anchoredPosition = new Vector2(S(L(s, endValue, f), snapping), t.anchoredPosition.y);
+                return f => t.anchoredPosition = new Vector2(Snap(Lerp(s, endValue, f), snapping), t.anchoredPosition.y);
             });
         }
 
@@ -93,13 +93,13 @@ namespace DG.Tweening
             return new Tweener(t, duration, () =>
             {
                 float s = t.anchoredPosition.y;
-                return f => t.anchoredPosition = new Vector2(t.anchoredPosition.x, S(L(s, endValue, f), snapping));
+                return f => t.anchoredPosition = new Vector2(t.anchoredPosition.x, Snap(Lerp(s, endValue, f), snapping));
             });
         }
 
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
         {
-            return new Tweener(t, duration, () => { Vector2 s = t.sizeDelta; return f => t.sizeDelta = L2(s, endValue, f, snapping); });
+            return new Tweener(t, duration, () => { Vector2 s = t.sizeDelta; return f => t.sizeDelta = Lerp(s, endValue, f, snapping); });
         }
 
         /// <summary>Moves to endValue along numJumps arcs of height jumpPower (a sequence, as in DOTween).</summary>
@@ -111,9 +111,9 @@ namespace DG.Tweening
                 Vector2 s = t.anchoredPosition;
                 return f =>
                 {
-                    Vector2 p = L2(s, endValue, f, false);
+                    Vector2 p = Lerp(s, endValue, f, false);
                     p.y += jumpPower * MathF.Abs(MathF.Sin(f * MathF.PI * jumps));
-                    t.anchoredPosition = new Vector2(S(p.x, snapping), S(p.y, snapping));
+                    t.anchoredPosition = new Vector2(Snap(p.x, snapping), Snap(p.y, snapping));
                 };
             }).SetEase(Ease.Linear);
             Sequence seq = DOTween.Sequence().Append(arc);
@@ -128,7 +128,7 @@ namespace DG.Tweening
             return new Tweener(g, duration, () =>
             {
                 Color s = g.color;
-                return f => g.color = new Color(L(s.r, endValue.r, f), L(s.g, endValue.g, f), L(s.b, endValue.b, f), L(s.a, endValue.a, f));
+                return f => g.color = new Color(Lerp(s.r, endValue.r, f), Lerp(s.g, endValue.g, f), Lerp(s.b, endValue.b, f), Lerp(s.a, endValue.a, f));
             });
         }
 
@@ -138,14 +138,14 @@ namespace DG.Tweening
             return new Tweener(g, duration, () =>
             {
                 float s = g.color.a;
-                return f => { Color c = g.color; g.color = new Color(c.r, c.g, c.b, L(s, endValue, f)); };
+                return f => { Color c = g.color; g.color = new Color(c.r, c.g, c.b, Lerp(s, endValue, f)); };
             });
         }
 
         public static Tweener DOFillAmount(this Image image, float endValue, float duration)
         {
             float end = Math.Clamp(endValue, 0f, 1f);
-            return new Tweener(image, duration, () => { float s = image.fillAmount; return f => image.fillAmount = L(s, end, f); });
+            return new Tweener(image, duration, () => { float s = image.fillAmount; return f => image.fillAmount = Lerp(s, end, f); });
         }
 
         /// <summary>Types endValue out character by character (rich-text tags are written whole).</summary>
@@ -176,19 +176,19 @@ namespace DG.Tweening
 
         public static Tweener DOValue(this Slider slider, float endValue, float duration, bool snapping = false)
         {
-            return new Tweener(slider, duration, () => { float s = slider.value; return f => slider.value = S(L(s, endValue, f), snapping); });
+            return new Tweener(slider, duration, () => { float s = slider.value; return f => slider.value = Snap(Lerp(s, endValue, f), snapping); });
         }
 
         // Others
 
         public static Tweener DOFloat(this Material material, float endValue, string property, float duration)
         {
-            return new Tweener(material, duration, () => { float s = material.GetFloat(property); return f => material.SetFloat(property, L(s, endValue, f)); });
+            return new Tweener(material, duration, () => { float s = material.GetFloat(property); return f => material.SetFloat(property, Lerp(s, endValue, f)); });
         }
 
         public static Tweener DOPitch(this AudioSource source, float endValue, float duration)
         {
-            return new Tweener(source, duration, () => { float s = source.pitch; return f => source.pitch = L(s, endValue, f); });
+            return new Tweener(source, duration, () => { float s = source.pitch; return f => source.pitch = Lerp(s, endValue, f); });
         }
     }
 }
