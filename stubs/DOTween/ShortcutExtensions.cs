@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public static class ShortcutExtensions
+    public static partial class ShortcutExtensions
     {
         static float Lerp(float a, float b, float f) { return a + (b - a) * f; }
         static float Snap(float v, bool snap) { return snap ? MathF.Round(v) : v; }

@@ -85,8 +85,8 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>The target-based controls; they act on the live tweens made on that target.</summary>
-    public static class TargetControlExtensions
+    /// <summary>The target-based controls of ShortcutExtensions; they act on the live tweens made on that target.</summary>
+    public static partial class ShortcutExtensions
     {
         static int Each(object target, System.Action<Tween> act)
         {
