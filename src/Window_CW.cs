@@ -83,9 +83,8 @@ public class Window_CW : WindowBase
             AdManager.Instance.m_ReadyPause = false;
             CoroutineManager.Instance.DelayTime(10, () => { AdManager.Instance.m_ReadyPause = true; }, AppConst.KeyCoADPause);
 
-            int delay = 1;
             Application.OpenURL(AppConst.LikeUrl);
-            CoroutineManager.Instance.DelayTime(delay, () =>
+            CoroutineManager.Instance.DelayTime(1, () =>
             {
                 var coinNow = 1;
                 WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowGetCoin(coinNow);
